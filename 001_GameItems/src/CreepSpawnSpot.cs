@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections;
+
+public class CreepSpawnSpot : MonoBehaviour {
+	public GameObject[] creepsPrefabs;
+	public GameObject thisSpotPrefab;
+	GameObject Instant;
+	int ran;
+
+	public bool isRandomize = true;
+	void Start () {
+		SpotStart_v2();
+	}
+
+
+	void SpotStart_v2(){
+
+
+		if (isRandomize) {
+			// Picks one prefab for this spot; it is then reused by every later Respawn.
+			thisSpotPrefab = creepsPrefabs[UnityEngine.Random.Range(0,creepsPrefabs.Length)];
+			StartCoroutine(respawnCreepForTime(UnityEngine.Random.Range(0f,0),thisSpotPrefab));
+		} else {	
+			StartCoroutine(respawnCreepForTime(UnityEngine.Random.Range(0f,0),thisSpotPrefab));
+		}
+	}
+
+	public void Respawn(int delay){
+		StartCoroutine(respawnCreepForTime(delay,thisSpotPrefab));
+	}
+
+	public IEnumerator respawnCreepForTime(float delay,GameObject prefab){
+		yield return new WaitForSeconds(delay);
+
+		if (prefab != null) {
+			// Any creep still owned by this spot is returned to the pool before the new one is
+			// spawned, so each spot holds at most one creep.
+			if (Instant != null) {
+				SmartPool.Instance.Despawn(Instant);
+			}
+			// The spawn is offset by 0 to 2 units on x and z so creeps do not appear exactly on
+			// the spot's pivot.
+			Instant = SmartPool.Instance.Spawn(prefab, transform.position+new Vector3(UnityEngine.Random.Range(0f,2f),0,UnityEngine.Random.Range(0f,2f)), Quaternion.identity);
+			if (Instant != null){
+				Instant.transform.SetParent(transform);
+				Instant.transform.Rotate(0,UnityEngine.Random.rotation.eulerAngles.y,0);
+				Instant.GetComponent<NavMeshAgent>().enabled = true;
+				if (Instant.GetComponent<CreepController>()){
+					// The creep spawns inactive and has to be switched on by SetActiveCreep(true).
+					Instant.GetComponent<CreepController>().SetActiveCreep(false);
+				}
+			} else {
+				Debug.LogError(Instant + " "+ Instant);
+			}
+		} else {
+			Debug.LogError("respawnCreepForTime"+prefab);
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+
+public class PlayerInsideTrigger : MonoBehaviour
+{
+	/// <summary>
+	/// Shared by all trigger volumes; it must be created before any trigger fires, since it is
+	/// never allocated here.
+	/// </summary>
+	public static List<PlayerInsideTrigger> activeInside;
+	void OnTriggerEnter(Collider _collider)
+	{
+		if (_collider.GetComponent<PlayerStats>())
+		{
+			activeInside.Add(this);
+			// The player counts as inside while any of the overlapping volumes still holds them.
+			MySingleton.Instance.isPlayerInside = activeInside.Count > 0;
+		}
+	}
+	void OnTriggerExit(Collider _collider)
+	{
+		if (_collider.GetComponent<PlayerStats>())
+		{
+			activeInside.Remove(this);
+			MySingleton.Instance.isPlayerInside = activeInside.Count > 0;
+		}
+	}
+}
