@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEditor;
 
     [ExecuteInEditMode]
     public class DisableShadows : MonoBehaviour

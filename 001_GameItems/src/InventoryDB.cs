@@ -4,7 +4,6 @@ using GameItems;
 using GameCook;
 using GameEvents;
 using UnityEngine.UI;
-using GameMission;
 using System.Collections.Generic;
 
 
@@ -220,9 +219,9 @@ public class InventoryDB : MonoBehaviour
 					inventoryDB.RemoveItem(DB_Core.NameToId(item.GetName()), item.count);
 			}
 
-			inventoryDB.AddItem(cookResultID, cookResultID==(int)AllItems.meatCooked?10:1);		 
+			inventoryDB.AddItem(cookResultID, cookResultID==(int)AllItems.RoastedMeat?10:1);		 
 		}
-		else ErrorDialog.instance.SetError(ErrorDialog.ErrorType.notIngradients, delegate {
+		else ErrorDialog.instance.SetError(ErrorDialog.ErrorType.CraftFail, delegate {
 			 
 			// On missing ingredients, the dialog's callback switches to player tab index 3.
 			InterfaceController.Instance.SetActiveTab(InterfaceController.Instance.PlayerTabs[3]);

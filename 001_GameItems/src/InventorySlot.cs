@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameItems;
-using GameMission;
 
 /// <summary>
 /// Inventory slot that also feeds the fast slot and the context menu when selected.

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using GameEvents;
 using GameItems;
-using GameMission;
 
 /// <summary>
 /// Log entry showing the item name, or an upper-case fail label when the count is zero or less.

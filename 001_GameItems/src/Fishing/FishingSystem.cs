@@ -139,8 +139,8 @@ namespace Fishing
                 if (chanseToLoseHook > UnityEngine.Random.Range(0f, 1f))
                 {
                     ErrorDialog.instance.SetError(ErrorDialog.ErrorType.HookLosed, ErrorDialog.ActionType.onlyCansel);
-                    InventoryDB.inventoryDB.RemoveItem((int)IdToName.Hook, 1);
-                    GameEvents.EventManager.Instance.OnAddLog((int)IdToName.Hook, 0);
+                    InventoryDB.inventoryDB.RemoveItem((int)AllItems.Hook, 1);
+                    GameEvents.EventManager.Instance.OnAddLog((int)AllItems.Hook, 0);
                 }
             }
         }
@@ -160,8 +160,8 @@ namespace Fishing
                 GameEvents.EventManager.Instance.OnFinishFishing(true);
                 // Fish count is level ratio plus 1.35, truncated: 1 fish below a ratio of 0.65, 2
                 // from 0.65 up to a full level.
-                InventoryDB.inventoryDB.AddItem((int)IdToName.Fish, (int)(level.value / level.maxValue + 1.35 ));
-                GameEvents.EventManager.Instance.OnAddLog((int)IdToName.Fish, (int)(level.value / level.maxValue + 1.35));
+                InventoryDB.inventoryDB.AddItem((int)AllItems.Fish, (int)(level.value / level.maxValue + 1.35 ));
+                GameEvents.EventManager.Instance.OnAddLog((int)AllItems.Fish, (int)(level.value / level.maxValue + 1.35));
                 fishingFlag = false;
                 panel.SetActive(false);
             }

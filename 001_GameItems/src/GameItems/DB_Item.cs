@@ -79,5 +79,12 @@ namespace GameItems{
 
 
 		}
+
+		/// <summary>
+		/// Invoked by name after the refresh delay: the item can be picked up again.
+		/// </summary>
+		void SetPickupAble(){
+			isPickupAble = true;
+		}
 	}
 }

@@ -1,4 +1,3 @@
-using UnityEditor;
 using System;
 using Random = System.Random;
 using UnityEngine;
