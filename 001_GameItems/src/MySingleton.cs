@@ -64,10 +64,8 @@ public class MySingleton : MonoBehaviour
 
     void Awake()
     { 
-		// Instance creates an object whenever none exists, so this check does not hold for an
-		// instance that is already in the scene; DontDestroyOnLoad is only reached through the
-		// branch below.
-		if (Instance == null)
+		// The first instance to wake becomes the singleton and outlives scene loads.
+		if (instance == null)
 		{
 			//If I am the first instance, make me the Singleton
 			DontDestroyOnLoad(this);

@@ -217,6 +217,7 @@ namespace UnityEngine
 						AddComponent (t);
 			var c = (Component)Activator.CreateInstance (type, true);
 			c._gameObject = this;
+			StandIn.SerializedDefaults (c);
 			components.Add (c);
 			if (activeInHierarchy && !StandIn.building) {
 				c.awoken = true;
@@ -662,7 +663,7 @@ namespace UnityEngine
 
 		internal static void RequestLoad (string name, bool additive, AsyncOperation op)
 		{
-			if (!scenes.ContainsKey (name)) {
+			if (name == null || !scenes.ContainsKey (name)) {
 				Debug.LogError ("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 				if (op != null) op.isDone = true;
 				return;
@@ -781,6 +782,19 @@ namespace UnityEngine
 					f.SetValue (to, CopyValue (f.GetValue (from), map, 0));
 				}
 			}
+		}
+
+		/// <summary>As the engine's serializer does for a new script: no null strings, lists or arrays in saved fields.</summary>
+		internal static void SerializedDefaults (Component c)
+		{
+			if (c.GetType ().Assembly == typeof (Object).Assembly) return;
+			for (Type t = c.GetType (); t != typeof (MonoBehaviour) && t != typeof (Behaviour) && t != typeof (Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (f.IsInitOnly || f.GetValue (c) != null || !(f.IsPublic || f.IsDefined (typeof (SerializeField), false))) continue;
+					if (f.FieldType == typeof (string)) f.SetValue (c, "");
+					else if (f.FieldType.IsArray && Serializable (f.FieldType)) f.SetValue (c, Array.CreateInstance (f.FieldType.GetElementType (), 0));
+					else if (f.FieldType.IsGenericType && Serializable (f.FieldType)) f.SetValue (c, Activator.CreateInstance (f.FieldType));
+				}
 		}
 
 		static bool Serializable (Type t)

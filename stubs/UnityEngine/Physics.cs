@@ -63,7 +63,7 @@ namespace UnityEngine
 			float b = Vector3.Dot (oc, ray.direction), cc = oc.sqrMagnitude - r * r;
 			if (cc <= 0f) {
 				if (widen == Vector3.zero) return false;
-				hit = new RaycastHit { point = ray.origin, normal = -ray.direction, distance = 0f, collider = this };
+				hit = new RaycastHit { point = Vector3.zero, normal = -ray.direction, distance = 0f, collider = this };
 				return true;
 			}
 			float disc = b * b - cc;
@@ -188,7 +188,7 @@ namespace UnityEngine
 			if (tmin < 0f) {
 				// The ray starts inside: a ray ignores this collider, a cast reports it at distance 0.
 				if (widen == Vector3.zero) return false;
-				hit = new RaycastHit { point = ray.origin, normal = -ray.direction, distance = 0f, collider = c };
+				hit = new RaycastHit { point = Vector3.zero, normal = -ray.direction, distance = 0f, collider = c };
 				return true;
 			}
 			Vector3 n = Vector3.zero;
@@ -244,11 +244,12 @@ namespace UnityEngine
 		}
 		public static bool SphereCast (Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{
-			return SphereCastAll (ray, radius, maxDistance, layerMask, q).Length > 0;
+			// Unlike the All queries, a single cast does not report colliders it starts inside.
+			return SphereCastAll (ray, radius, maxDistance, layerMask, q).Any (h => h.distance > 0f);
 		}
 		public static bool SphereCast (Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{
-			RaycastHit[] hits = SphereCastAll (origin, radius, direction, maxDistance, layerMask, q);
+			RaycastHit[] hits = SphereCastAll (origin, radius, direction, maxDistance, layerMask, q).Where (h => h.distance > 0f).ToArray ();
 			hitInfo = hits.FirstOrDefault ();
 			return hits.Length > 0;
 		}
