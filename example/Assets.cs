@@ -21,15 +21,18 @@ public static partial class Scenes
 	};
 
 	/// <summary>
-	/// Sounds ("Sounds/name"), the item icons ("ItemsSheet"), the item prefabs ("Items/name"), the pickup icons,
-	/// the slot prefabs ("UI/..."), the creep ("Creeps/Wolf") and the falling tree ("Trees/FallingTree").
+	/// Sounds ("Sounds/name"), the item icons ("ItemsSheet") and their atlas copies ("12312312312"), the item
+	/// prefabs ("Items/name"), the pickup icons, the slot prefabs ("UI/..."), the creep ("Creeps/Wolf"), the falling
+	/// tree ("Trees/FallingTree") and the player's figure ("Player").
 	/// </summary>
 	public static void RegisterAssets ()
 	{
 		foreach (string clip in clips)
 			Resources.Register ("Sounds/" + clip, new AudioClip { name = clip, length = 1f });
-		foreach (AllItems item in Enum.GetValues (typeof (AllItems)))
+		foreach (AllItems item in Enum.GetValues (typeof (AllItems))) {
 			Resources.Register ("ItemsSheet", new Sprite { name = item.ToString () });
+			Resources.Register ("12312312312", new Sprite { name = item.ToString () });
+		}
 		for (AllItems item = AllItems.Plant; item < AllItems.Last; item++)
 			ItemPrefab (item);
 		Prefab (IconPath.PickUpIcon);
@@ -57,6 +60,7 @@ public static partial class Scenes
 		wolf.dropPrafabs = new[] { Load ("Items/Meat"), Load ("Items/Leather") };
 
 		MakeTree (Prefab ("Trees/FallingTree"));
+		Prefab ("Player");
 	}
 
 	static void ItemPrefab (AllItems item)

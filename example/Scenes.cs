@@ -57,6 +57,10 @@ public static partial class Scenes
 			GameObject slot = Ui ("LoadSlot" + i, canvas.transform);
 			slot.AddComponent<LoadSlot> ().Set ("saveID", i).Set ("dataText", Txt ("Date", slot.transform));
 		}
+		// The player's figure shown on the menu, turned to face the view.
+		GameObject spawn = Obj ("PlayerSpawn", null, 0f, 0f, 5f);
+		spawn.transform.rotation = Quaternion.Euler (0f, 180f, 0f);
+		spawn.AddComponent<PlayerSpawn> ().Set ("menPrefab", Load ("Player"));
 	}
 
 	public static void LoadingScene ()
@@ -81,6 +85,9 @@ public static partial class Scenes
 		db.prefabSlotCook = Load ("UI/CookingSlot");
 		manager.AddComponent<SaveController> ();
 		manager.AddComponent<CloudServicesManager> ();
+		// Scripts with nothing to run yet.
+		foreach (Type t in new[] { typeof (Inv), typeof (Invo), typeof (NewGameItem), typeof (Network_Test), typeof (PLACE), typeof (ClearChilds) })
+			manager.AddComponent (t);
 		GameObject settings = Obj ("Settings");
 		settings.AddComponent<SettingsController> ();
 		settings.AddComponent<UserControl> ();
@@ -139,6 +146,7 @@ public static partial class Scenes
 		ic.sleepIndicator = Img ("SleepIndicator", hud.transform);
 		ic.sleepIndicator.enabled = false;
 		ic.goldCountText = Txt ("Gold", hud.transform, "0");
+		ic.goldCountText.gameObject.AddComponent<NicerOutline> ();
 		ic.daysCountText = Txt ("Days", hud.transform, "1");
 		ic.timePointer = (RectTransform)Ui ("TimePointer", hud.transform).transform;
 		ic.healButton = Btn ("Heal", hud.transform, false);
@@ -147,6 +155,10 @@ public static partial class Scenes
 		ic.sleepIcon = Ui ("SleepIcon", hud.transform);
 		ic.cookingButton = Btn ("Cook", hud.transform, false);
 		ic.upgradeButton = Btn ("Upgrade", hud.transform);
+		// The upgrade button starts pulsing two seconds in.
+		ImagePulse pulse = ic.upgradeButton.AddComponent<ImagePulse> ();
+		pulse.enabled = false;
+		ic.upgradeButton.AddComponent<DelayActivate> ().Set ("delay", 2f).Set ("beh", pulse);
 		ic.controls = Ui ("Controls", hud.transform);
 		GameObject attack = Btn ("Attack", ic.controls.transform);
 		Interface_AttackButton attackButton = attack.AddComponent<Interface_AttackButton> ();
@@ -214,6 +226,8 @@ public static partial class Scenes
 
 		// The world.
 		GameObject location = Obj ("Location");
+		foreach (Type t in new[] { typeof (LocationRenderers), typeof (Kursach.LocationRender), typeof (Kursach.EnviromentGeneration), typeof (Cursach.CaveSystem), typeof (GrassGenerator) })
+			location.AddComponent (t);
 		terrain = Obj ("Terrain", location.transform, -90f, 0f, 0f);
 		terrain.tag = "Terrain";
 		Box (terrain, Vector3.zero, new Vector3 (220f, 2f, 400f));
@@ -328,6 +342,7 @@ public static partial class Scenes
 		follow.deltaPosition = Vector3.up * 1.6f;
 		fpCamera = Obj ("FPCamera", cameraRig.transform);
 		fpCamera.tag = "MainCamera";
+		fpCamera.AddComponent<GameCamera> ();
 		CameraSetup cameraSetup = cameraRig.AddComponent<CameraSetup> ();
 		cameraSetup.FPCamera = fpCamera.AddComponent<Camera> ();
 		cameraSetup.cc = fpCamera.AddComponent<ColorCorrectionCurves> ();

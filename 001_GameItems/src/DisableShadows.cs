@@ -25,7 +25,7 @@ using UnityEngine;
                 disableShadows = false;
                 // Includes renderers on inactive children, since ExecuteInEditMode also runs this
                 // while editing the scene.
-                Renderer[] rens = gameObject.GetComponentsInChildren<Renderer>();
+                Renderer[] rens = gameObject.GetComponentsInChildren<Renderer>(true);
                 foreach (Renderer ren in rens)
                 {
                     ren.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
@@ -38,7 +38,7 @@ using UnityEngine;
             if (enableShadows)
             {
                 enableShadows = false;
-                Renderer[] rens = gameObject.GetComponentsInChildren<Renderer>();
+                Renderer[] rens = gameObject.GetComponentsInChildren<Renderer>(true);
                 foreach (Renderer ren in rens)
                 {
                     ren.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;

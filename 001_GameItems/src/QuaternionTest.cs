@@ -33,7 +33,7 @@ public class QuaternionTest : MonoBehaviour {
             LookTo();
             break;
         case QaternionMode.Quater:
-            LookTo();
+            Quater();
             break;
     }
 	

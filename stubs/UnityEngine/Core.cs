@@ -87,6 +87,7 @@ namespace UnityEngine
 		public Transform transform { get { return _gameObject.transform; } }
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 		public new string name { get { return _gameObject != null ? _gameObject.name : base.name; } set { if (_gameObject != null) _gameObject.name = value; else base.name = value; } }
+		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 
 		public bool CompareTag (string tag) { return _gameObject.CompareTag (tag); }
 		public T GetComponent<T> () { return _gameObject.GetComponent<T> (); }
