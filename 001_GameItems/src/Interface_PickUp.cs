@@ -60,7 +60,7 @@ public class Interface_PickUp : MonoBehaviour
 
 					// Only the first interactable that can be used starts a pickup; the loop then
 					// breaks out.
-					if (collect==null)
+					if (collect==null && interact.interactTime > 0)
 					{
 						SetActive(true);
 						collect = pickup(interact);
