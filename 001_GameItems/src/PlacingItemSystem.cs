@@ -214,9 +214,9 @@ public class PlacingItemSystem : MonoBehaviour
         if (placingItem != null)
         {
             SmartPool.Instance.Despawn (placingItem.gameObject);
+            // Returns _placeData.count items to the inventory, which undoes the removal done in Place.
+            InventoryDB.inventoryDB.AddItem(_placeData.id, _placeData.count);
         }
-        // Returns _placeData.count items to the inventory, which undoes the removal done in Place.
-        InventoryDB.inventoryDB.AddItem(_placeData.id, _placeData.count);
         
 		placingItem = null;
 	}
@@ -248,9 +248,8 @@ public class PlacingItemSystem : MonoBehaviour
         
 		SoundSystem.instance.PlayOneshot(SoundSystem.instance.placeSound, 1f);
 		var count = InventoryDB.inventoryDB.GetRecord(_placeData.id).count;
-		// Placing continues with a fresh copy while more items of that id remain. TurnOn here
-		// calls TurnOff on nothing, because TurnOff has already been bypassed by clearing
-		// placingItem first.
+		// Placing continues with a fresh copy while more items of that id remain. Otherwise
+		// placingItem is cleared first, so TurnOff neither despawns nor returns the placed item.
 		if (count < 1) {
 			placingItem = null;
 			TurnOff ();
