@@ -156,6 +156,7 @@ public class CookingTests : SceneTest
 		Assert.True (ic.placing.activeSelf);
 		StandIn.Run (0.2f);
 		GameObject first = placing.placingItem;
+		Assert.Equal (2.6f, first.transform.position.z, 1);
 		placing.AcceptPlaceItem ();
 		Assert.False (first.GetComponent<BoxCollider> ().isTrigger);
 		Assert.True (first.GetComponent<GameFire> ().IsFire ());
@@ -183,25 +184,31 @@ public class CookingTests : SceneTest
 	{
 		Start ();
 		inv.AddItem ((int)AllItems.Wall, 1);
-		inv.AddItem ((int)AllItems.Foundation, 1);
+		inv.AddItem ((int)AllItems.Foundation, 2);
 		placing.Place ((int)AllItems.Wall);
 		StandIn.Run (0.2f);
 		placing.AcceptPlaceItem ();
 		Assert.Equal ("This object should be combined!", Text (ErrorDialog.instance.transform.Find ("ErrorDialog"), "Text"));
-		Assert.Equal (0, Count (AllItems.Wall));
-		// Another item returns the one being placed; a foundation aimed over the lake lacks ground below.
-		Scenes.player.transform.position = Scenes.shore;
-		Scenes.cameraRig.transform.rotation = Quaternion.Euler (0f, 90f, 0f);
+		// Another item returns the wall; the foundation's mesh part gets a mesh collider.
+		Scenes.cameraRig.transform.rotation = Quaternion.Euler (0f, 180f, 0f);
 		placing.Place ((int)AllItems.Foundation);
 		Assert.Equal (1, Count (AllItems.Wall));
-		GameObject foundation = placing.placingItem;
+		GameObject first = placing.placingItem;
 		StandIn.Run (0.2f);
 		placing.AcceptPlaceItem ();
-		Assert.Same (foundation, placing.placingItem); Assert.True (Logged ("IsHightDifference"));
-		Assert.Empty (SaveController.instance.objects);
+		Assert.NotNull (first.transform.Find ("Mesh").GetComponent<MeshCollider> ());
+		// The next one, aimed over the lake, lacks ground below.
+		Scenes.player.transform.position = Scenes.shore;
+		Scenes.cameraRig.transform.rotation = Quaternion.Euler (0f, 90f, 0f);
+		GameObject next = placing.placingItem;
+		StandIn.Run (0.2f);
+		placing.AcceptPlaceItem ();
+		Assert.Same (next, placing.placingItem);
+		Assert.True (Logged ("IsHightDifference"));
+		Assert.Single (SaveController.instance.objects);
 		placing.CancelPlaceItem ();
 		placing.CancelPlaceItem ();
-		Assert.False (foundation.activeSelf);
+		Assert.False (next.activeSelf);
 		Assert.Equal (1, Count (AllItems.Foundation));
 		Assert.False (ic.placing.activeSelf);
 	}
