@@ -92,8 +92,8 @@ public class SoundSystem : MonoBehaviour
 
     System.Collections.IEnumerator MusicSwap(AudioClip cl)
     {
-        // Muted sound skips the swap, leaving _musicSwap set, so no further track changes happen.
-        if (MySingleton.Instance.masterVolume == 0) yield break;
+        // Muted sound skips the swap; the track is picked up on a player update after unmuting.
+        if (MySingleton.Instance.masterVolume == 0) { _musicSwap = null; yield break; }
 
         // Fade out: 30 steps of 0.03 every 0.03 s, about 0.9 volume over roughly 0.9 s; Unity
         // clamps volume at 0.
@@ -106,11 +106,11 @@ public class SoundSystem : MonoBehaviour
         audioSource.clip = cl;
         audioSource.Play();
 
-        // Fade back in by the same 0.9, so a starting volume of 1 ends near 0.9.
+        // Fade back in by 0.9 of the master volume, so sound muted during a swap stays silent.
         for (int i = 0; i < 30; i++)
         {
             yield return new WaitForSeconds(0.03f);
-            audioSource.volume += 0.03f;
+            audioSource.volume += 0.03f * MySingleton.Instance.masterVolume;
         }
 
         _musicSwap = null;
