@@ -196,6 +196,7 @@ public static partial class Scenes
 			.Set ("verticalSlide", Ui ("Vertical", gestures.transform, false)).Set ("tap", Ui ("Tap", gestures.transform, false))
 			.Set ("highLight", Ui ("HighLight", gestures.transform)).Set ("_anim", gestures.AddComponent<Animation> ())
 			.Set ("_BlickAnim", Ui ("Blink", gestures.transform).AddComponent<Animation> ()).Set ("anims", gestureClips);
+		gestures.transform.Find ("Blink").GetComponent<Animation> ().clip = new AnimationClip { name = "Blink", length = 1f };
 		GameObject content = Ui ("Content", ui.transform);
 		content.AddComponent<ContentManager> ();
 		GameObject contentSlot = Ui ("Slot", content.transform);

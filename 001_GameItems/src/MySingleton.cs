@@ -77,11 +77,11 @@ public class MySingleton : MonoBehaviour
         googleAnalytics.StartSession();
 
         // The rate prompt appears from the second launch onward, because FirstLaunch is only
-        // written below, and it keeps appearing until ShowRateUs is stored. It only reaches a
-        // MoreGames panel that has already subscribed.
+        // written below, and it keeps appearing until ShowRateUs is stored. It is raised on the
+        // next frame, once the MoreGames panel has subscribed.
         if (PlayerPrefs.HasKey("FirstLaunch") && !PlayerPrefs.HasKey("ShowRateUs"))
         {
-            MoreGames.ShowRateUs(true);
+            Invoke("ShowRateUs", 0f);
         }
         if (!PlayerPrefs.HasKey("FirstLaunch"))
         {
@@ -123,6 +123,11 @@ public class MySingleton : MonoBehaviour
             QualitySettings.SetQualityLevel(1);
         }
         googleAnalytics.LogScreen(Application.loadedLevelName);
+    }
+
+    void ShowRateUs()
+    {
+        MoreGames.ShowRateUs(true);
     }
 
     public void AdsOnGameStart()

@@ -375,7 +375,7 @@ namespace UnityEngine
 			scenes [name] = builder;
 		}
 
-		/// <summary>Destroys every object and clears the loop, the registries, the time and the input.</summary>
+		/// <summary>Destroys every object and clears the loop, the registries, the time, the input and the memory size.</summary>
 		public static void Reset ()
 		{
 			foreach (GameObject go in all.ToArray ())
@@ -390,6 +390,7 @@ namespace UnityEngine
 			Resources.registry.Clear ();
 			Time.Reset ();
 			Input.touches = new Touch[0];
+			SystemInfo.memorySize = null;
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 			PlayerPrefs.loadedFrom = null;

@@ -209,9 +209,12 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		/// <summary>The machine's memory in megabytes.</summary>
+		internal static int? memorySize;
+
+		/// <summary>The machine's memory in megabytes, unless the host sets another.</summary>
 		public static int systemMemorySize {
-			get { return (int)(GC.GetGCMemoryInfo ().TotalAvailableMemoryBytes / (1024 * 1024)); }
+			get { return memorySize ?? (int)(GC.GetGCMemoryInfo ().TotalAvailableMemoryBytes / (1024 * 1024)); }
+			set { memorySize = value; }
 		}
 	}
 
