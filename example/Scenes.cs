@@ -38,9 +38,12 @@ public static partial class Scenes
 
 	public static void MainMenu ()
 	{
+		GameObject canvas = Ui ("Canvas", null);
+		// The rate-us panel listens before the manager wakes and raises it.
+		GameObject more = Ui ("MoreGames", canvas.transform);
+		more.AddComponent<MoreGames> ().Set ("rateUsPanel", Ui ("RateUs", more.transform, false));
 		new GameObject ("MySingleton").AddComponent<MySingleton> ().levelToload = "";
 		new GameObject ("LevelLoader").AddComponent<LevelLoader> ();
-		GameObject canvas = Ui ("Canvas", null);
 		canvas.AddComponent<Canvas> ();
 		var texts = new List<Text> ();
 		foreach (string s in new[] { "Play", "New Game", "Continue", "Settings", "Language", "Exit" })
@@ -51,8 +54,6 @@ public static partial class Scenes
 		Localization localization = canvas.AddComponent<Localization> ().Set ("ru", new Font { name = "ru" }).Set ("en", new Font { name = "en" });
 		localization.allTexts = texts.ToArray ();
 		localization.panel = Ui ("BundlePanel", canvas.transform, false);
-		GameObject more = Ui ("MoreGames", canvas.transform);
-		more.AddComponent<MoreGames> ().Set ("rateUsPanel", Ui ("RateUs", more.transform, false));
 		for (int i = 0; i < 4; i++) {
 			GameObject slot = Ui ("LoadSlot" + i, canvas.transform);
 			slot.AddComponent<LoadSlot> ().Set ("saveID", i).Set ("dataText", Txt ("Date", slot.transform));
@@ -71,8 +72,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The game scene, also the tutorial. The interface comes before the sky and the sun, whose objects it reads
-	/// when it is switched off, and the sky before the camera rig, whose follower is the one crouching lowers.
+	/// The game scene, also the tutorial. The sky and the sun come before the interface, which reads them when it
+	/// is switched on, and the sky before the camera rig, whose follower is the one crouching lowers.
 	/// </summary>
 	public static void Game ()
 	{
@@ -91,6 +92,14 @@ public static partial class Scenes
 		GameObject settings = Obj ("Settings");
 		settings.AddComponent<SettingsController> ();
 		settings.AddComponent<UserControl> ();
+
+		// The sky and the clock.
+		sky = Obj ("Sky");
+		TOD_Time clock = sky.AddComponent<TOD_Time> ();
+		sky.AddComponent<TOD_Sky> ();
+		sky.AddComponent<SimpleFollow> ();
+		SunController sun = Obj ("Sun").AddComponent<SunController> ().Set ("_timeController", clock);
+		Obj ("Rain").AddComponent<RainScript> ();
 
 		// The interface: the player's panel, the HUD and two more panels, with the managers on the root. Every
 		// panel and tab is active at load so that its scripts wake; the player's start then shows the HUD alone.
@@ -293,14 +302,6 @@ public static partial class Scenes
 		gameWater.underwater = underwater;
 		gameWater.oxygenPanel = oxygen;
 		gameWater.oxygenFill = oxygenFill;
-
-		// The sky and the clock.
-		sky = Obj ("Sky");
-		TOD_Time clock = sky.AddComponent<TOD_Time> ();
-		sky.AddComponent<TOD_Sky> ();
-		sky.AddComponent<SimpleFollow> ();
-		SunController sun = Obj ("Sun").AddComponent<SunController> ().Set ("_timeController", clock);
-		Obj ("Rain").AddComponent<RainScript> ();
 
 		// The player, on the "Ignore Raycast" layer so that its own casts pass through it.
 		player = Obj ("Player", null, 0f, 1f, 0f);

@@ -12,7 +12,7 @@ public class StartTests : SceneTest
 	{
 		Load (scene, 10f);
 		Assert.Equal (scene, Application.loadedLevelName);
-		Assert.Empty (errors);
+		Assert.True (errors.Count == 0, string.Join ("\n", errors));
 	}
 
 	[Fact]

@@ -64,8 +64,8 @@ public class MySingleton : MonoBehaviour
 
     void Awake()
     { 
-		// The first instance to wake becomes the singleton and outlives scene loads.
-		if (instance == null)
+		// The first instance, whether it wakes first or was found by Instance, outlives scene loads.
+		if (Instance == this)
 		{
 			//If I am the first instance, make me the Singleton
 			DontDestroyOnLoad(this);
@@ -77,11 +77,11 @@ public class MySingleton : MonoBehaviour
         googleAnalytics.StartSession();
 
         // The rate prompt appears from the second launch onward, because FirstLaunch is only
-        // written below, and it keeps appearing until ShowRateUs is stored. It is raised on the
-        // next frame, once the MoreGames panel has subscribed.
+        // written below, and it keeps appearing until ShowRateUs is stored. It only reaches a
+        // MoreGames panel that has already subscribed.
         if (PlayerPrefs.HasKey("FirstLaunch") && !PlayerPrefs.HasKey("ShowRateUs"))
         {
-            Invoke("ShowRateUs", 0f);
+            MoreGames.ShowRateUs(true);
         }
         if (!PlayerPrefs.HasKey("FirstLaunch"))
         {
@@ -123,11 +123,6 @@ public class MySingleton : MonoBehaviour
             QualitySettings.SetQualityLevel(1);
         }
         googleAnalytics.LogScreen(Application.loadedLevelName);
-    }
-
-    void ShowRateUs()
-    {
-        MoreGames.ShowRateUs(true);
     }
 
     public void AdsOnGameStart()

@@ -379,7 +379,7 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears the loop, the registries, the time, the input and the memory size.</summary>
 		public static void Reset ()
 		{
-			foreach (GameObject go in all.ToArray ())
+			foreach (GameObject go in all.ToArray ().Reverse ())
 				if (!go.destroyed && go.transform.parentRaw == null) DestroyNow (go);
 			all.Clear ();
 			invokes.Clear ();
@@ -688,28 +688,27 @@ namespace UnityEngine
 		static void DoLoad (string name, bool additive)
 		{
 			if (!additive) {
-				foreach (GameObject go in all.ToArray ())
+				foreach (GameObject go in all.ToArray ().Reverse ())
 					if (!go.destroyed && go.transform.parentRaw == null && !go.dontDestroyOnLoad && !go.isAsset)
 						DestroyNow (go);
 				Application.loadedLevelName = name;
 				Application.loadedLevel = sceneOrder.IndexOf (name);
 				Time.timeSinceLevelLoad = 0f;
 			}
-			// The whole scene is built before its scripts wake: first every Awake, then every OnEnable.
+			// The whole scene is built before its scripts wake, each Awake then OnEnable, in the scene's order.
 			building = true;
 			try {
 				scenes [name] ();
 			} finally {
 				building = false;
 			}
-			List<Component> woken = Live ().Where (c => !c.awoken).ToList ();
-			foreach (Component c in woken) {
+			foreach (Component c in Live ().Where (c => !c.awoken).ToList ()) {
+				if (c.destroyed || !c.gameObject.activeInHierarchy) continue;
 				c.awoken = true;
 				Send (c, "Awake");
-			}
-			foreach (Component c in woken)
 				if (!c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled))
 					Send (c, "OnEnable");
+			}
 			if (!additive)
 				foreach (Component c in Live ())
 					Send (c, "OnLevelWasLoaded", sceneOrder.IndexOf (name), true);
