@@ -50,7 +50,7 @@ public static partial class Scenes
 		CapsuleCollider body = creep.AddComponent<CapsuleCollider> ();
 		body.center = Vector3.up;
 		CreepController wolf = creep.AddComponent<CreepController> ()
-			.Set ("reactionDistance", 8f).Set ("attackDistance", 2f).Set ("damageScores", 10)
+			.Set ("reactionDistance", 8f).Set ("attackDistance", 2f).Set ("damageScores", 10).Set ("isCanAttack", true)
 			.Set ("attackAnimations", new[] { anim.GetClip ("attack") }).Set ("attackSounds", new[] { Clip ("Bite") })
 			.Set ("rigidCollider", body);
 		wolf.objectType = DamageType.Creep;

@@ -85,7 +85,7 @@ public static partial class Scenes
 		settings.AddComponent<SettingsController> ();
 		settings.AddComponent<UserControl> ();
 
-		// The interface: the player's panel, the HUD and two more panels, with the managers on the root. Every
+		// The interface: the player's panel, the HUD and a menu panel, with the managers on the root. Every
 		// panel and tab is active at load so that its scripts wake; the player's start then shows the HUD alone.
 		GameObject ui = Ui ("Interface", null);
 		ui.AddComponent<Canvas> ();
@@ -93,9 +93,7 @@ public static partial class Scenes
 		GameObject panel = Ui ("PlayerPanel", ui.transform);
 		GameObject hud = Ui ("GameCanvas", ui.transform);
 		ic.Set ("gameCanvas", hud);
-		// SetActivePanel leaves the cameras as the last panel of its loop decides: with four they stay on (with
-		// three they would always go off).
-		ic.Panels = new[] { panel, hud, Ui ("MenuPanel", ui.transform, false), Ui ("SleepPanel", ui.transform, false) };
+		ic.Panels = new[] { panel, hud, Ui ("MenuPanel", ui.transform, false) };
 		ic.tabName = Txt ("TabName", panel.transform);
 		GameObject inventory = Ui ("Inventory", panel.transform);
 		ic.containerInventory = Ui ("Container", inventory.transform);
@@ -295,7 +293,10 @@ public static partial class Scenes
 		capsule.height = 1.8f;
 		capsule.radius = 0.3f;
 		player.AddComponent<Rigidbody> ();
-		player.AddComponent<Animator> ();
+		// The animator's placeholder locomotion walks 4 units a second at full "Forward", from the "Grounded" state.
+		Animator animator = player.AddComponent<Animator> ();
+		animator.rootMotionSpeed = 4f;
+		animator.Play ("Grounded");
 		AudioSource voice = player.AddComponent<AudioSource> ();
 		ThirdPersonCharacter character = player.AddComponent<ThirdPersonCharacter> ();
 		character._audioSource = voice;

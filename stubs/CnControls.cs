@@ -25,8 +25,8 @@ namespace CnControls
 		}
 
 		/// <summary>
-		/// Called by on-screen controls. Setting the state it already has changes nothing, so down
-		/// and up are reported only in the frame the state actually changed.
+		/// Called by on-screen controls between frames. Setting the state it already has changes
+		/// nothing, so down and up are reported only in the frame that follows the change.
 		/// </summary>
 		public static void SetButton(string buttonName, bool pressed)
 		{
@@ -40,9 +40,18 @@ namespace CnControls
 				return;
 			state.pressed = pressed;
 			if (pressed)
-				state.downFrame = Time.frameCount;
+				state.downFrame = Time.frameCount + 1;
 			else
-				state.upFrame = Time.frameCount;
+				state.upFrame = Time.frameCount + 1;
+		}
+
+		/// <summary>
+		/// Releases every button and zeroes every axis; the host's reset calls it.
+		/// </summary>
+		internal static void Reset()
+		{
+			axes.Clear();
+			buttons.Clear();
 		}
 
 		/// <summary>

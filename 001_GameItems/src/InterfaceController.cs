@@ -162,7 +162,7 @@ public class InterfaceController : MonoBehaviour {
 			item.SetActive(item == tab);
 			// The cameras are turned off while the third panel is the one shown. Panels needs at
 			// least three entries.
-			SettingsController.Instance.SetCamerasEnable (item != Panels [2]);
+			SettingsController.Instance.SetCamerasEnable (tab != Panels [2]);
 		}
 	}
 

@@ -5,10 +5,9 @@ using UnityEngine;
 public class PlayerInsideTrigger : MonoBehaviour
 {
 	/// <summary>
-	/// Shared by all trigger volumes; it must be created before any trigger fires, since it is
-	/// never allocated here.
+	/// Shared by all trigger volumes.
 	/// </summary>
-	public static List<PlayerInsideTrigger> activeInside;
+	public static List<PlayerInsideTrigger> activeInside = new List<PlayerInsideTrigger>();
 	void OnTriggerEnter(Collider _collider)
 	{
 		if (_collider.GetComponent<PlayerStats>())

@@ -23,9 +23,15 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Root motion of the last frame. Without clips nothing produces it, so it stays zero unless
-		/// the host sets it.
+		/// the host sets it or gives rootMotionSpeed.
 		/// </summary>
 		public Vector3 deltaPosition { get; set; }
+
+		/// <summary>
+		/// Set by the host: the speed (units a second along the object's forward) of a placeholder
+		/// walk clip blended by the float "Forward"; while applyRootMotion is on it gives deltaPosition.
+		/// </summary>
+		public float rootMotionSpeed;
 
 		public void SetFloat (string name, float value) { floats [name] = value; }
 
@@ -84,6 +90,8 @@ namespace UnityEngine
 		void Update ()
 		{
 			stateTime += Time.deltaTime * speed;
+			if (rootMotionSpeed > 0f)
+				deltaPosition = applyRootMotion ? transform.forward * (GetFloat ("Forward") * rootMotionSpeed * speed * Time.deltaTime) : Vector3.zero;
 			foreach (MonoBehaviour script in GetComponents<MonoBehaviour> ())
 				if (script.started && script.isActiveAndEnabled)
 					StandIn.Send (script, "OnAnimatorMove");

@@ -390,6 +390,7 @@ namespace UnityEngine
 			Resources.registry.Clear ();
 			Time.Reset ();
 			Input.touches = new Touch[0];
+			CnControls.CnInputManager.Reset ();
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 			PlayerPrefs.loadedFrom = null;
