@@ -217,7 +217,10 @@ public class SurvivalTests : SceneTest
 		Assert.True (water.underwater.activeSelf && water.oxygenPanel.activeSelf);
 		Assert.True (SettingsController.Instance.underwaterFog && Scenes.player.GetComponent<Animator> ().GetBool ("Swim"));
 		Assert.InRange (water.oxygenFill.fillAmount, 0.35f, 0.45f);
+		bool dried = false;
+		EventManager.Instance.dryLense += () => dried = true;
 		Dive (1f, 1f);
+		Assert.True (dried);
 		Assert.False (water.oxygenPanel.activeSelf || water.underwater.activeSelf || SettingsController.Instance.underwaterFog
 			|| Scenes.player.GetComponent<Animator> ().GetBool ("Swim"));
 		Assert.True (water.transform.up.y > 0f);

@@ -252,12 +252,15 @@ namespace GameEvents
 				setSoundEnabled(state);
 		}
 
+		public event EmptyHandler dryLense;
+
 		/// <summary>
-		/// Called when the camera comes up out of the water. Nothing needs drying: GameWater itself
-		/// hides its underwater view when the state changes.
+		/// Called when the camera comes up out of the water; the lens effect listens.
 		/// </summary>
 		public void DryLense()
 		{
+			if (dryLense != null)
+				dryLense();
 		}
 
 		#endregion
