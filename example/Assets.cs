@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using GameCook;
 using GameItems;
@@ -106,7 +107,7 @@ public static partial class Scenes
 			place.maxHeightDif = 1f;
 			go.AddComponent<MeshRenderer> ().sharedMaterial = new Material { name = "Wood" };
 			GameObject mesh = Obj ("Mesh", go.transform);
-			Box (mesh, Vector3.up * 0.25f, new Vector3 (2f, 0.5f, 2f));
+			Box (mesh, Vector3.up * 0.25f, new Vector3 (2f, 0.5f, 2f), true);
 			place.addMeshColider = new[] { mesh };
 			break;
 		case AllItems.Wall:
@@ -219,6 +220,13 @@ public static partial class Scenes
 		go.AddComponent<Image> ();
 		go.AddComponent<Button> ();
 		return go;
+	}
+
+	/// <summary>Joins a button's click to its handler, as the scene file's listener does.</summary>
+	static GameObject OnClick (this GameObject button, UnityAction handler)
+	{
+		button.GetComponent<Button> ().onClick.AddListener (handler);
+		return button;
 	}
 
 	static Toggle Tgl (string name, Transform parent)

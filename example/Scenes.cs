@@ -91,7 +91,7 @@ public static partial class Scenes
 			manager.AddComponent (t);
 		GameObject settings = Obj ("Settings");
 		settings.AddComponent<SettingsController> ();
-		settings.AddComponent<UserControl> ();
+		UserControl userControl = settings.AddComponent<UserControl> ();
 
 		// The sky and the clock.
 		sky = Obj ("Sky");
@@ -121,13 +121,14 @@ public static partial class Scenes
 		GameObject equip = Ui ("Equip", panel.transform);
 		var equipSlots = new List<EquipSlot> ();
 		foreach (EquipReference e in Enum.GetValues (typeof (EquipReference))) {
+			if (e == EquipReference.None) continue;
 			EquipSlot s = Slot<EquipSlot> (e.ToString (), equip.transform);
 			s.equip = e;
 			equipSlots.Add (s);
 		}
 		Interface_Equip equipView = equip.AddComponent<Interface_Equip> ();
 		equipView.slots = equipSlots.ToArray ();
-		equipView.weapon = equipSlots [(int)EquipReference.Weapon];
+		equipView.weapon = equipSlots.Find (s => s.equip == EquipReference.Weapon);
 		GameObject cooking = Ui ("Cooking", panel.transform);
 		ic.containerCooking = Ui ("Container", cooking.transform);
 		cooking.AddComponent<CookingSystem> ().Set ("DB", db).Set ("itemName", Txt ("ItemName", cooking.transform))
@@ -174,11 +175,13 @@ public static partial class Scenes
 		GameObject pickup = Btn ("Pickup", ic.controls.transform);
 		pickup.AddComponent<Interface_PickUp> ().Set ("pickupIndicator", Img ("Indicator", pickup.transform));
 		ic.runToggle = Tgl ("Run", ic.controls.transform);
+		ic.runToggle.onValueChanged.AddListener (userControl.SetRun);
 		ic.crouchToggle = Tgl ("Crouch", ic.controls.transform);
+		ic.crouchToggle.onValueChanged.AddListener (userControl.SetCrouch);
 		ic.placing = Ui ("Placing", hud.transform, false);
-		Btn ("Accept", ic.placing.transform);
-		Btn ("Cancel", ic.placing.transform);
 		PlacingItemSystem placing = ui.AddComponent<PlacingItemSystem> ();
+		Btn ("Accept", ic.placing.transform).OnClick (placing.AcceptPlaceItem);
+		Btn ("Cancel", ic.placing.transform).OnClick (placing.CancelPlaceItem);
 		placing.itemIcon = Img ("ItemIcon", ic.placing.transform);
 		placing.itemText = Txt ("ItemText", ic.placing.transform);
 		placing.badShader = Shader.Find ("Placing/Bad");
@@ -219,8 +222,9 @@ public static partial class Scenes
 		GameObject content = Ui ("Content", ui.transform);
 		content.AddComponent<ContentManager> ();
 		GameObject contentSlot = Ui ("Slot", content.transform);
-		contentSlot.AddComponent<ContentSlot> ().Set ("title", Txt ("Title", contentSlot.transform))
-			.Set ("indicator", Img ("Indicator", contentSlot.transform));
+		Image contentIndicator = Img ("Indicator", contentSlot.transform);
+		contentIndicator.enabled = false;
+		contentSlot.AddComponent<ContentSlot> ().Set ("title", Txt ("Title", contentSlot.transform)).Set ("indicator", contentIndicator);
 		ui.AddComponent<CreativeModeController> ().Set ("creative", new[] { Ui ("CreativeTools", ui.transform) })
 			.Set ("notCreative", new[] { Ui ("SurvivalTools", ui.transform) });
 		GameObject admin = Ui ("AdminCanvas", ui.transform);
@@ -228,8 +232,10 @@ public static partial class Scenes
 
 		GameObject contextMenu = Ui ("ContextMenu", null);
 		contextMenu.AddComponent<Canvas> ().enabled = false;
-		contextMenu.AddComponent<GameItems.ContextMenu> ().Set ("eatButton", Btn ("Eat", contextMenu.transform))
-			.Set ("placeButton", Btn ("Place", contextMenu.transform)).Set ("equipButton", Btn ("Equip", contextMenu.transform))
+		GameItems.ContextMenu menu = contextMenu.AddComponent<GameItems.ContextMenu> ();
+		menu.Set ("eatButton", Btn ("Eat", contextMenu.transform).OnClick (menu.Eat))
+			.Set ("placeButton", Btn ("Place", contextMenu.transform).OnClick (menu.Place))
+			.Set ("equipButton", Btn ("Equip", contextMenu.transform).OnClick (menu.Equip))
 			.Set ("throwButton", Btn ("Throw", contextMenu.transform));
 
 		// The world.
@@ -318,7 +324,7 @@ public static partial class Scenes
 		character._audioSource = voice;
 		character.leftRightSound = new[] { Clip ("StepLeft"), Clip ("StepRight") };
 		ThirdPersonUserControl control = player.AddComponent<ThirdPersonUserControl> ();
-		player.AddComponent<PlayerStats> ();
+		ic.healButton.OnClick (player.AddComponent<PlayerStats> ().HealUp);
 		PlayerAttack playerAttack = player.AddComponent<PlayerAttack> ();
 		playerAttack._audioSource = voice;
 		playerAttack.HitTree = new[] { Clip ("HitTree") };

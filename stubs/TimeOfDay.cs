@@ -31,14 +31,6 @@ public class TOD_Sky : MonoBehaviour
 
 	public TOD_Cycle Cycle = new TOD_Cycle();
 
-	/// <summary>
-	/// Night runs from 18:00 to 6:00.
-	/// </summary>
-	public bool IsNight
-	{
-		get { return Cycle.Hour < 6f || Cycle.Hour >= 18f; }
-	}
-
 	void Awake()
 	{
 		Instance = this;

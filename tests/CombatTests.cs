@@ -32,7 +32,7 @@ public class CombatTests : SceneTest
 		InterfaceController.Instance.SetActivePanel (0);
 		foreach (InventorySlot s in InterfaceController.Instance.containerInventory.GetComponentsInChildren<InventorySlot> ())
 			if (s.id == (int)item) s.SetActive ();
-		GameItems.ContextMenu.Instance.Equip ();
+		Tap (GameItems.ContextMenu.Instance, "Equip");
 		InterfaceController.Instance.SetActivePanel (1);
 		StandIn.Run (0.1f);
 	}
@@ -82,9 +82,11 @@ public class CombatTests : SceneTest
 		Equip (second);
 		Assert.Equal (1, Record (first).count);
 		Assert.Equal (0, Record (second).count);
-		Assert.Equal ((int)second, equip.equipedItems [position]);
-		Assert.Equal ((int)second, Interface_Equip.instance.slots [(int)position].id);
+		Assert.Equal ((int)second, Interface_Equip.instance.slots.Single (s => s.equip == position).id);
 		Assert.Equal (position == EquipReference.Weapon ? DamageType.Rock : DamageType.Null, attack.damageType);
+		// Unequip on an empty slot takes nothing off.
+		Interface_Equip.instance.Unequip (Interface_Equip.instance.slots.First (s => s.id == 0));
+		Assert.Equal ((int)second, equip.equipedItems [position]);
 	}
 
 	[Fact]

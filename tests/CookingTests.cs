@@ -151,13 +151,13 @@ public class CookingTests : SceneTest
 		Open (ic.containerInventory.transform.parent);
 		InventoryDB.instance.CreatingInventorySlots ();
 		Slot<InventorySlot> (ic.containerInventory, AllItems.Campfire).SetActive ();
-		GameItems.ContextMenu.Instance.Place ();
+		Tap (GameItems.ContextMenu.Instance, "Place");
 		Assert.Equal (1, Count (AllItems.Campfire));
 		Assert.True (ic.placing.activeSelf);
 		StandIn.Run (0.2f);
 		GameObject first = placing.placingItem;
 		Assert.Equal (2.6f, first.transform.position.z, 1);
-		placing.AcceptPlaceItem ();
+		Tap (ic.placing.transform, "Accept");
 		Assert.False (first.GetComponent<BoxCollider> ().isTrigger);
 		Assert.True (first.GetComponent<GameFire> ().IsFire ());
 		Assert.Contains (first, SaveController.instance.objects);
@@ -189,14 +189,17 @@ public class CookingTests : SceneTest
 		StandIn.Run (0.2f);
 		placing.AcceptPlaceItem ();
 		Assert.Equal ("This object should be combined!", Text (ErrorDialog.instance.transform.Find ("ErrorDialog"), "Text"));
-		// Another item returns the wall; the foundation's mesh part gets a mesh collider.
+		// Another item returns the wall; the foundation, aimed at the ground, stays there and its mesh part gets a mesh collider.
 		Scenes.cameraRig.transform.rotation = Quaternion.Euler (0f, 180f, 0f);
+		Scenes.fpCamera.transform.LookAt (new Vector3 (0f, 1f, -5f));
 		placing.Place ((int)AllItems.Foundation);
 		Assert.Equal (1, Count (AllItems.Wall));
 		GameObject first = placing.placingItem;
-		StandIn.Run (0.2f);
+		StandIn.Run (0.5f);
+		Assert.Equal (new Vector3 (0f, 1f, -5f), first.transform.position);
 		placing.AcceptPlaceItem ();
 		Assert.NotNull (first.transform.Find ("Mesh").GetComponent<MeshCollider> ());
+		Scenes.fpCamera.transform.localRotation = Quaternion.identity;
 		// The next one, aimed over the lake, lacks ground below.
 		Scenes.player.transform.position = Scenes.shore;
 		Scenes.cameraRig.transform.rotation = Quaternion.Euler (0f, 90f, 0f);
@@ -206,7 +209,7 @@ public class CookingTests : SceneTest
 		Assert.Same (next, placing.placingItem);
 		Assert.True (Logged ("IsHightDifference"));
 		Assert.Single (SaveController.instance.objects);
-		placing.CancelPlaceItem ();
+		Tap (ic.placing.transform, "Cancel");
 		placing.CancelPlaceItem ();
 		Assert.False (next.activeSelf);
 		Assert.Equal (1, Count (AllItems.Foundation));

@@ -237,6 +237,8 @@ public class InterfaceTests : SceneTest
 		File.WriteAllText (bundle, "Items/Coffee\nItems/Fish\n");
 		ContentSlot first = Object.FindObjectOfType<ContentSlot> ();
 		ContentSlot second = Object.Instantiate (first.gameObject, first.transform.parent).GetComponent<ContentSlot> ();
+		Image third = Object.Instantiate (first.gameObject, first.transform.parent).transform.Find ("Indicator").GetComponent<Image> ();
+		Assert.False (third.enabled);
 		first.UpdateSlot ("Items/Coffee", "food", "file://" + bundle + "/");
 		second.UpdateSlot ("Items/Fish", "food", "file://" + bundle + "/");
 		Assert.Equal ("Items/Fish", second.transform.Find ("Title").GetComponent<Text> ().text);
@@ -251,6 +253,7 @@ public class InterfaceTests : SceneTest
 		Assert.Null (GameObject.Find ("Coffee(Clone)"));
 		Assert.False (first.transform.Find ("Indicator").GetComponent<Image> ().enabled);
 		Assert.True (second.transform.Find ("Indicator").GetComponent<Image> ().enabled);
+		Assert.False (third.enabled);
 		Assert.Empty (errors);
 	}
 

@@ -208,7 +208,7 @@ public class InventoryTests : SceneTest
 		Select (AllItems.Apple);
 		PlayerStats stats = PlayerStats.instance;
 		float food = stats.eat_Level, health = stats.health_Level, water = stats.water_Level;
-		GameItems.ContextMenu.Instance.Eat ();
+		Tap (GameItems.ContextMenu.Instance, "Eat");
 		Assert.Equal (new[] { food + 60, health + 5, water + 30 }, new[] { stats.eat_Level, stats.health_Level, stats.water_Level });
 		Assert.Equal (1, Count (AllItems.Apple));
 		Assert.Contains (SoundSystem.instance.GetComponents<AudioSource> (), a => a.lastPlayed == SoundSystem.instance.eatSound);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
@@ -39,6 +40,9 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected bool Logged (string text) { return log.Any (l => l.Contains (text)); }
+
+	/// <summary>Taps the button at the path under the object, as a player does: its click listeners run.</summary>
+	protected static void Tap (Component root, string path) { root.transform.Find (path).GetComponent<Button> ().onClick.Invoke (); }
 
 	public void Dispose ()
 	{

@@ -183,7 +183,7 @@ public class SurvivalTests : SceneTest
 		Assert.Equal (warm + 7, P.warm_Level);
 
 		P.health_Level = 100;
-		P.HealUp ();
+		Tap (Hud.healButton.transform.parent, "Heal");
 		Assert.Equal (400, P.health_Level);
 		P.HealUp ();
 		StandIn.Run (1f);
@@ -260,5 +260,10 @@ public class SurvivalTests : SceneTest
 		StandIn.Run (2.5f);
 		Assert.Equal ("JungleDay", Music.clip.name);
 		Assert.Equal (1f, Music.volume, 2);
+		SoundSystem.instance.SetVolume (0.5f);
+		TOD_Sky.Instance.Cycle.Hour = 22f;
+		StandIn.Run (2.5f);
+		Assert.Equal ("JungleNight", Music.clip.name);
+		Assert.Equal (0.5f, Music.volume, 2);
 	}
 }

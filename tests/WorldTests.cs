@@ -80,17 +80,18 @@ public class WorldTests : SceneTest
 		StandIn.Run (1f);
 		Assert.InRange (player.transform.eulerAngles.y, 80f, 100f);
 		CnInputManager.SetAxis ("MouseTouchX", 0f);
-		UserControl.Instance.SetRun (false);
+		InterfaceController.Instance.runToggle.isOn = true;
+		InterfaceController.Instance.runToggle.isOn = false;
 		Vector3 from = player.transform.position;
 		StandIn.Run (1f);
 		Assert.InRange (Vector3.Distance (from, player.transform.position), 0.5f, 1.5f);
-		UserControl.Instance.SetCrouch (true);
+		InterfaceController.Instance.crouchToggle.isOn = true;
 		UserControl.Instance.SetSwim (true);
 		StandIn.Run (0.1f);
 		Assert.Equal (0.8f, body.height, 3);
 		Assert.Equal (0.8f, SimpleFollow.instance.deltaPosition.y, 3);
 		Assert.True (animator.GetBool ("Crouch") && animator.GetBool ("Swim"));
-		UserControl.Instance.SetCrouch (false);
+		InterfaceController.Instance.crouchToggle.isOn = false;
 		StandIn.Run (0.1f);
 		Assert.Equal (1.6f, SimpleFollow.instance.deltaPosition.y, 3);
 		Assert.False (animator.GetBool ("Crouch"));
@@ -218,6 +219,10 @@ public class WorldTests : SceneTest
 		float far = Distance (creep);
 		StandIn.Run (2f);
 		Assert.True (Distance (creep) < far - 5f);
+		// Loading a scene sends no exit, yet the volume that goes away lets the player out.
+		Scenes.shelter.SendMessage ("OnTriggerEnter", body);
+		Load ("GameScene");
+		Assert.False (MySingleton.Instance.isPlayerInside);
 		Assert.Empty (errors);
 	}
 

@@ -25,4 +25,10 @@ public class PlayerInsideTrigger : MonoBehaviour
 			MySingleton.Instance.isPlayerInside = activeInside.Count > 0;
 		}
 	}
+	void OnDisable()
+	{
+		// A volume that goes away, with its scene or alone, sends no exit, so it leaves here.
+		if (activeInside.Remove(this))
+			MySingleton.Instance.isPlayerInside = activeInside.Count > 0;
+	}
 }

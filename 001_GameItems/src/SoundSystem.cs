@@ -106,12 +106,13 @@ public class SoundSystem : MonoBehaviour
         audioSource.clip = cl;
         audioSource.Play();
 
-        // Fade back in by 0.9 of the master volume, so sound muted during a swap stays silent.
+        // Fade back in to the master volume, so sound muted during a swap stays silent.
         for (int i = 0; i < 30; i++)
         {
             yield return new WaitForSeconds(0.03f);
             audioSource.volume += 0.03f * MySingleton.Instance.masterVolume;
         }
+        audioSource.volume = MySingleton.Instance.masterVolume;
 
         _musicSwap = null;
     }

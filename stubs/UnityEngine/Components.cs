@@ -54,16 +54,7 @@ namespace UnityEngine
 
 		public void SetInteger (string name, int value) { ints [name] = value; }
 
-		public int GetInteger (string name)
-		{
-			int value;
-			return ints.TryGetValue (name, out value) ? value : 0;
-		}
-
 		public void SetBool (string name, bool value) { bools [name] = value; }
-
-		/// <summary>A trigger stays set (GetBool gives true) since nothing consumes it.</summary>
-		public void SetTrigger (string name) { bools [name] = true; }
 
 		public bool GetBool (string name)
 		{
@@ -197,7 +188,6 @@ namespace UnityEngine
 		[NonSerialized] float playTime;
 
 		public AudioClip clip { get; set; }
-		public bool mute { get; set; }
 		public bool loop { get; set; }
 		[NonSerialized] public AudioClip lastPlayed;
 
@@ -398,11 +388,6 @@ namespace UnityEngine
 		public Vector3 destination {
 			get { return hasDestination ? _destination : transform.position; }
 			set { SetDestination (value); }
-		}
-
-		/// <summary>Straight-line distance to the destination; 0 without one.</summary>
-		public float remainingDistance {
-			get { return hasDestination ? Vector3.Distance (transform.position, _destination) : 0f; }
 		}
 
 		public bool SetDestination (Vector3 target)

@@ -24,13 +24,11 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
-	public enum HideFlags { None, DontSave = 52 }
 
 	public class Object
 	{
 		internal bool destroyed;
 		public string name { get; set; }
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID () { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode (this); }
 
@@ -48,7 +46,6 @@ namespace UnityEngine
 
 		public static void Destroy (Object obj) { Destroy (obj, 0f); }
 		public static void Destroy (Object obj, float t) { if (obj) StandIn.ScheduleDestroy (obj, t); }
-		public static void DestroyImmediate (Object obj) { if (obj) StandIn.DestroyNow (obj); }
 		public static void DontDestroyOnLoad (Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -99,7 +96,6 @@ namespace UnityEngine
 		public T[] GetComponentsInParent<T> (bool includeInactive = false) { return _gameObject.GetComponentsInParent<T> (includeInactive); }
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessage (methodName, value, options); }
 		public void SendMessage (string methodName, SendMessageOptions options) { _gameObject.SendMessage (methodName, null, options); }
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.BroadcastMessage (methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -133,13 +129,7 @@ namespace UnityEngine
 		}
 		public void StopCoroutine (IEnumerator routine) { StandIn.StopCoroutines (this, c => c.root == routine); }
 		public void StopCoroutine (Coroutine routine) { StandIn.StopCoroutines (this, c => c == routine); }
-		public void StopAllCoroutines () { StandIn.StopCoroutines (this, c => true); }
-		public void Invoke (string methodName, float time) { StandIn.AddInvoke (this, methodName, time, -1f); }
-		public void InvokeRepeating (string methodName, float time, float repeatRate) { StandIn.AddInvoke (this, methodName, time, repeatRate); }
-		public void CancelInvoke () { StandIn.invokes.RemoveAll (i => i.target == this); }
-		public void CancelInvoke (string methodName) { StandIn.invokes.RemoveAll (i => i.target == this && i.method == methodName); }
-		public bool IsInvoking (string methodName) { return StandIn.invokes.Any (i => i.target == this && i.method == methodName); }
-		public static void print (object message) { Debug.Log (message); }
+		public void Invoke (string methodName, float time) { StandIn.AddInvoke (this, methodName, time); }
 	}
 
 	public class GameObject : Object
@@ -282,25 +272,12 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			var list = new List<GameObject> ();
-			CollectHierarchy (list);
-			foreach (GameObject g in list)
-				if (g.activeInHierarchy) g.SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find (string name)
 		{
 			foreach (GameObject go in StandIn.SceneObjects ())
 				if (go.activeInHierarchy && go.name == name) return go;
 			return null;
-		}
-		public static GameObject FindWithTag (string tag) { return FindGameObjectsWithTag (tag).FirstOrDefault (); }
-		public static GameObject FindGameObjectWithTag (string tag) { return FindWithTag (tag); }
-		public static GameObject[] FindGameObjectsWithTag (string tag)
-		{
-			return StandIn.SceneObjects ().Where (g => g.activeInHierarchy && g.tag == tag).ToArray ();
 		}
 	}
 
@@ -336,12 +313,8 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		internal Action onComplete;
-		internal int framesLeft;
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	/// <summary>
@@ -364,7 +337,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour target;
 			public string method;
-			public float due, repeat;
+			public float due;
 		}
 
 		/// <summary>Seconds advanced by each Frame call of Run.</summary>
@@ -394,7 +367,6 @@ namespace UnityEngine
 			CnControls.CnInputManager.Reset ();
 			SystemInfo.memorySize = null;
 			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 			PlayerPrefs.loadedFrom = null;
 		}
 
@@ -594,20 +566,16 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke (MonoBehaviour target, string method, float delay, float repeat)
+		internal static void AddInvoke (MonoBehaviour target, string method, float delay)
 		{
-			invokes.Add (new Invocation { target = target, method = method, due = Time.time + delay, repeat = repeat });
+			invokes.Add (new Invocation { target = target, method = method, due = Time.time + delay });
 		}
 
 		static void RunInvokes ()
 		{
 			foreach (Invocation i in invokes.Where (i => i.due <= Time.time).ToArray ()) {
-				if (i.repeat > 0) i.due += i.repeat;
-				else invokes.Remove (i);
-				if (!i.target) {
-					invokes.Remove (i);
-					continue;
-				}
+				invokes.Remove (i);
+				if (!i.target) continue;
 				MethodInfo m = FindMethod (i.target.GetType (), i.method, 0);
 				if (m == null) Debug.LogError ("Trying to Invoke method: " + i.target.GetType ().Name + "." + i.method + " couldn't be called.");
 				else Call (i.target, m, null);
@@ -692,7 +660,6 @@ namespace UnityEngine
 					if (!go.destroyed && go.transform.parentRaw == null && !go.dontDestroyOnLoad && !go.isAsset)
 						DestroyNow (go);
 				Application.loadedLevelName = name;
-				Application.loadedLevel = sceneOrder.IndexOf (name);
 				Time.timeSinceLevelLoad = 0f;
 			}
 			// The whole scene is built before its scripts wake, each Awake then OnEnable, in the scene's order.
@@ -755,6 +722,7 @@ namespace UnityEngine
 				if (c is Transform || c.destroyed) continue;
 				var copy = (Component)Activator.CreateInstance (c.GetType (), true);
 				copy._gameObject = go;
+				if (c is Behaviour) ((Behaviour)copy).enabled = ((Behaviour)c).enabled;
 				go.components.Add (copy);
 				map [c] = copy;
 			}
@@ -843,9 +811,7 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance (float dt)

@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		/// <summary>The data copied beside the game's assembly.</summary>
 		public static string streamingAssetsPath { get { return Path.Combine (AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		/// <summary>The stand-in's own neutral identifier.</summary>
 		public static string bundleIdentifier { get { return "org.example.standin"; } }
@@ -36,8 +35,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
-		public static bool isQuitting { get; private set; }
 
 		public static void LoadLevel (string name) { StandIn.RequestLoad (name, false, null); }
 		public static void LoadLevelAdditive (string name) { StandIn.RequestLoad (name, true, null); }
@@ -46,11 +43,10 @@ namespace UnityEngine
 
 		public static void OpenURL (string url) { Debug.Log ("[Application] OpenURL " + url); }
 
-		/// <summary>Sends OnApplicationQuit to the scene's scripts and marks the application as quitting.</summary>
+		/// <summary>Sends OnApplicationQuit to the scene's scripts.</summary>
 		public static void Quit ()
 		{
 			Debug.Log ("[Application] Quit");
-			isQuitting = true;
 			foreach (GameObject go in StandIn.SceneObjects ())
 				foreach (Component c in go.components.ToArray ())
 					StandIn.Send (c, "OnApplicationQuit");
@@ -71,11 +67,9 @@ namespace UnityEngine
 		public static void LogWarning (object message) { Application.Log (message + "", LogType.Warning); }
 		public static void LogWarningFormat (string format, params object[] args) { LogWarning (string.Format (format, args)); }
 		public static void LogError (object message) { Application.Log (message + "", LogType.Error); }
-		public static void LogErrorFormat (string format, params object[] args) { LogError (string.Format (format, args)); }
 		public static void LogException (Exception e) { Application.Log (e.ToString (), LogType.Exception); }
 		public static void DrawRay (Vector3 start, Vector3 dir) { }
 		public static void DrawRay (Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static void DrawLine (Vector3 start, Vector3 end) { }
 	}
 
 	/// <summary>Assets by path: the host registers its placeholder prefabs, sprites and clips here.</summary>
@@ -159,8 +153,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey (string key) { return Values.ContainsKey (key); }
-		public static void DeleteKey (string key) { Values.Remove (key); Save (); }
-		public static void DeleteAll () { Values.Clear (); Save (); }
 		public static void SetInt (string key, int value) { Set (key, value.ToString ()); }
 		public static void SetFloat (string key, float value) { Set (key, value.ToString (System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString (string key, string value) { Set (key, value); }
@@ -183,22 +175,16 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public TouchPhase phase;
 	}
 
 	/// <summary>Touches the host sets.</summary>
 	public static class Input
 	{
 		public static Touch[] touches = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch (int index) { return touches [index]; }
-		public static Vector3 mousePosition { get; set; }
 	}
 
 	public static class Screen

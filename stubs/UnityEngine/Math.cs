@@ -10,7 +10,6 @@ namespace UnityEngine
 		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Sin (float f) { return (float)Math.Sin (f); }
 		public static float Cos (float f) { return (float)Math.Cos (f); }
@@ -22,11 +21,8 @@ namespace UnityEngine
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static int Max (int a, int b) { return a > b ? a : b; }
-		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
 		public static float Floor (float f) { return (float)Math.Floor (f); }
 		public static int RoundToInt (float f) { return (int)Math.Round (f); }
-		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
-		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
 		public static float Clamp (float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp (int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01 (float value) { return Clamp (value, 0f, 1f); }
@@ -37,7 +33,6 @@ namespace UnityEngine
 			return current + Math.Sign (target - current) * maxDelta;
 		}
 		public static float Repeat (float t, float length) { return Clamp (t - Floor (t / length) * length, 0f, length); }
-		public static bool Approximately (float a, float b) { return Math.Abs (b - a) < Math.Max (1e-6f * Math.Max (Math.Abs (a), Math.Abs (b)), 1e-6f); }
 	}
 
 	public struct Vector2
@@ -101,11 +96,6 @@ namespace UnityEngine
 			float m = d.magnitude;
 			if (m <= maxDistanceDelta || m == 0f) return target;
 			return current + d / m * maxDistanceDelta;
-		}
-		public static Vector3 ProjectOnPlane (Vector3 v, Vector3 normal)
-		{
-			float sq = Dot (normal, normal);
-			return sq < 1e-10f ? v : v - normal * (Dot (v, normal) / sq);
 		}
 		public static float Angle (Vector3 from, Vector3 to)
 		{
@@ -326,15 +316,6 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
-		public bool Intersects (Bounds b)
-		{
-			return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-		}
-		public void Encapsulate (Bounds b)
-		{
-			Vector3 lo = Vector3.Min (min, b.min), hi = Vector3.Max (max, b.max);
-			center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f;
-		}
 	}
 
 	/// <summary>int Range excludes its top, float Range includes it.</summary>
@@ -350,14 +331,6 @@ namespace UnityEngine
 			get {
 				while (true) {
 					Vector3 v = new Vector3 (Range (-1f, 1f), Range (-1f, 1f), Range (-1f, 1f));
-					if (v.sqrMagnitude <= 1f) return v;
-				}
-			}
-		}
-		public static Vector2 insideUnitCircle {
-			get {
-				while (true) {
-					Vector2 v = new Vector2 (Range (-1f, 1f), Range (-1f, 1f));
 					if (v.sqrMagnitude <= 1f) return v;
 				}
 			}

@@ -96,7 +96,6 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		public bool convex { get; set; }
 	}
 
 	/// <summary>Moves by Move and stands on the first solid collider below it.</summary>
@@ -105,7 +104,6 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public float slopeLimit { get; set; } = 45f;
 		public float stepOffset { get; set; } = 0.3f;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
@@ -140,19 +138,12 @@ namespace UnityEngine
 			velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
 			return collisionFlags;
 		}
-
-		public bool SimpleMove (Vector3 speed)
-		{
-			Move ((speed + Physics.gravity) * Time.deltaTime);
-			return isGrounded;
-		}
 	}
 
 	public static class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		public static Vector3 gravity { get; set; } = new Vector3 (0f, -9.81f, 0f);
 
 		static IEnumerable<Collider> Colliders (int layerMask, QueryTriggerInteraction triggers)

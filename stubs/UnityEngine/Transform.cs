@@ -48,7 +48,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale, l = Quaternion.Inverse (rotation) * (p - position);
 			return new Vector3 (s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
 
 		public void SetParent (Transform p) { SetParent (p, true); }
@@ -80,11 +79,6 @@ namespace UnityEngine
 			else rotation = Quaternion.AngleAxis (angle, axis) * rotation;
 		}
 
-		public void Translate (Vector3 t, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection (t) : t;
-		}
-
 		public void LookAt (Vector3 worldPosition) { rotation = Quaternion.LookRotation (worldPosition - position); }
 		public void LookAt (Transform target) { LookAt (target.position); }
 
@@ -93,20 +87,6 @@ namespace UnityEngine
 			foreach (Transform c in children)
 				if (c.gameObject.name == n) return c;
 			return null;
-		}
-
-		public bool IsChildOf (Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentRaw)
-				if (t == p) return true;
-			return false;
-		}
-
-		public void SetAsLastSibling ()
-		{
-			if (parentRaw == null) return;
-			parentRaw.children.Remove (this);
-			parentRaw.children.Add (this);
 		}
 
 		internal void CopyLocal (Transform t)
@@ -120,7 +100,5 @@ namespace UnityEngine
 	/// <summary>A UI transform; the layout system is not stood in for, only what the scripts set.</summary>
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition { get; set; }
-		public Vector2 sizeDelta { get; set; }
 	}
 }

@@ -121,24 +121,18 @@ namespace UnityEngine.UI
 		{
 		}
 
-		float _minValue;
 		float _maxValue = 1f;
 		float _value;
 		readonly SliderEvent _onValueChanged = new SliderEvent ();
 
 		public SliderEvent onValueChanged { get { return _onValueChanged; } }
 
-		public float minValue {
-			get { return _minValue; }
-			set { _minValue = value; Set (_value); }
-		}
-
 		public float maxValue {
 			get { return _maxValue; }
 			set { _maxValue = value; Set (_value); }
 		}
 
-		/// <summary>Kept between minValue and maxValue; a change raises onValueChanged.</summary>
+		/// <summary>Kept between 0 and maxValue; a change raises onValueChanged.</summary>
 		public float value {
 			get { return _value; }
 			set { Set (value); }
@@ -146,7 +140,7 @@ namespace UnityEngine.UI
 
 		void Set (float input)
 		{
-			float next = Mathf.Clamp (input, _minValue, _maxValue);
+			float next = Mathf.Clamp (input, 0f, _maxValue);
 			if (next == _value) return;
 			_value = next;
 			_onValueChanged.Invoke (next);
@@ -224,8 +218,6 @@ namespace UnityEngine.UI
 		{
 			AddUIVertexTriangleStream (stream);
 		}
-
-		public int currentVertCount { get { return vertices.Count; } }
 
 		public void Clear ()
 		{

@@ -16,10 +16,12 @@ namespace GameItems
 
 	/// <summary>
 	/// Where an equipped item sits, one item per position. Every weapon shares the Weapon
-	/// position, so equipping one puts the other back.
+	/// position, so equipping one puts the other back. Items that are not worn sit at None,
+	/// which no slot holds.
 	/// </summary>
 	public enum EquipReference
 	{
+		None,
 		Head,
 		Body,
 		Hands,
