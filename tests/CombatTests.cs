@@ -198,6 +198,14 @@ public class CombatTests : SceneTest
 		Equip (AllItems.Axe);
 		Assert.False (fire.IsFire ());
 		Assert.InRange (Record (AllItems.Torch).durability, (int)left - 2, (int)left - 1);
+		// Taken off while it burns, a torch wears no more.
+		Equip (AllItems.Torch);
+		UserControl.Instance.Attack ();
+		StandIn.Run (0.5f);
+		Interface_Equip.instance.Unequip (Interface_Equip.instance.weapon);
+		float kept = equip.equipedItemDurability;
+		StandIn.Run (0.5f);
+		Assert.Equal (kept, equip.equipedItemDurability);
 		Assert.Empty (errors);
 	}
 }

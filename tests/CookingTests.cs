@@ -51,7 +51,12 @@ public class CookingTests : SceneTest
 	public void PotHeatsWhileALitFireIsInItsTriggerAndShowsToThePlayer ()
 	{
 		Start ();
+		// The campfire comes in unlit, then a lit copy of it joins.
+		GameObject lit = Object.Instantiate (Scenes.campfire);
+		Scenes.campfire.GetComponent<GameFire> ().SetFire (false);
 		Trigger (Scenes.pot, "OnTriggerEnter", "Fire");
+		StandIn.Run (1f);
+		Scenes.pot.SendMessage ("OnTriggerEnter", lit.GetComponent<Collider> ());
 		StandIn.Run (4.5f);
 		Assert.Equal (5, pot.temperature);
 		Trigger (Scenes.pot, "OnTriggerEnter");
@@ -176,6 +181,9 @@ public class CookingTests : SceneTest
 		Assert.True (second.activeSelf);
 		Assert.Equal (2, SaveController.instance.objects.Count);
 		Assert.Equal (0, Count (AllItems.Campfire));
+		// No placing loop outlives the placing.
+		StandIn.Run (0.1f);
+		Assert.False (Logged ("placingItem == null"));
 		Assert.Empty (errors);
 	}
 

@@ -47,6 +47,10 @@ public class InterfaceTests : SceneTest
 		StandIn.Run (6f);
 		Assert.Equal ("ЗОЛОТО", text.text);
 		Assert.True (background.enabled && text.color.a == 1f);
+		// The background is optional for a static tip too.
+		Object.FindObjectOfType<TipsController> ().Set ("background", (Image)null);
+		EventManager.Instance.SetStaticTip ("Not enough hooks.");
+		Assert.Equal ("Недостаточно крючков.", text.text);
 	}
 
 	[Fact]
@@ -79,6 +83,10 @@ public class InterfaceTests : SceneTest
 			Ui<Button> ("ErrorDialog/Action").onClick.Invoke ();
 			Assert.Equal ("second", ran);
 			Assert.Equal ("Fishing failed. You lost a hook.", Ui<Text> ("ErrorDialog/Text").text);
+			// An action type, with no action of its own, drops the earlier action too.
+			ErrorDialog.instance.SetError (ErrorDialog.ErrorType.Fishing, ErrorDialog.ActionType.onlyAction);
+			Ui<Button> ("ErrorDialog/Action").onClick.Invoke ();
+			Assert.Equal ("second", ran);
 			ErrorDialog.instance.SetError (ErrorDialog.ErrorType.CantSleep, null);
 			Assert.True (!Find ("ErrorDialog/Action").activeSelf && Find ("ErrorDialog/Close").activeSelf);
 		} finally {

@@ -69,6 +69,21 @@ public class InventoryTests : SceneTest
 	}
 
 	[Fact]
+	public void PickupTakesTheSpotJustTouchedAndAnItemWhoseColliderIsOnAChild ()
+	{
+		Load ("GameScene", 0.5f);
+		Scenes.apple.GetComponent<Collider> ().enabled = false;
+		GameObject stem = new GameObject ("Stem");
+		stem.transform.SetParent (Scenes.apple.transform, false);
+		stem.AddComponent<BoxCollider> ().center = Vector3.up * 0.25f;
+		Aim (Scenes.apple.transform.position);
+		// Another finger already rests on the joystick.
+		Input.touches = new[] { new Touch { position = new Vector2 (100f, 100f), phase = TouchPhase.Stationary }, Input.touches [0] };
+		Pickup (true, 1.1f);
+		Assert.False (Scenes.apple.activeSelf);
+	}
+
+	[Fact]
 	public void WaterCanBePickedUpAgainAfterItsRefreshTime ()
 	{
 		Load ("GameScene", 0.5f);
@@ -145,6 +160,13 @@ public class InventoryTests : SceneTest
 		Assert.Null (apple.icon);
 		Assert.Null (boat.icon);
 		Assert.False (icon.activeSelf);
+		// A collider on a child of the boat shows and hides the boat's icon.
+		GameObject hull = new GameObject ("Hull");
+		hull.transform.SetParent (Scenes.boat.transform, false);
+		trigger.SendMessage ("OnTriggerEnter", hull.AddComponent<BoxCollider> ());
+		Assert.NotNull (boat.icon);
+		trigger.SendMessage ("OnTriggerExit", hull.GetComponent<Collider> ());
+		Assert.Null (boat.icon);
 	}
 
 	[Fact]

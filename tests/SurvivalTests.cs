@@ -55,6 +55,10 @@ public class SurvivalTests : SceneTest
 		Scenes.cameraRig.transform.rotation = Quaternion.Euler (0f, 90f, 0f);
 		FishingTapButton tap = Hud.GetComponentInChildren<FishingTapButton> (true);
 		Attack (12f);
+		// While the line is out, attack casts no second time.
+		float durability = EquipSystem.Instance.equipedItemDurability;
+		Attack (0.5f);
+		Assert.Equal (durability, EquipSystem.Instance.equipedItemDurability);
 		for (int i = 0; i < 150 && tap.gameObject.activeInHierarchy; i++) {
 			tap.Pull ();
 			StandIn.Run (0.1f);

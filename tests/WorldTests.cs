@@ -23,11 +23,13 @@ public class WorldTests : SceneTest
 		return creep;
 	}
 
+	/// <summary>A press read in one frame's update, then the next physics step.</summary>
 	static void Jump ()
 	{
 		CnInputManager.SetButton ("Jump", true);
 		StandIn.Frame (0.02f);
 		CnInputManager.SetButton ("Jump", false);
+		StandIn.Frame (0.02f);
 	}
 
 	[Fact]
@@ -37,6 +39,14 @@ public class WorldTests : SceneTest
 		Load ("GameScene", 1f);
 		CreepController creep = Scenes.creepSpot.GetComponentInChildren<CreepController> ();
 		Assert.False (creep.enabled || creep.transform.GetChild (0).gameObject.activeSelf);
+		// In the first seconds, a body on layer 11 in its spot keeps it off.
+		GameObject other = new GameObject ("Other") { layer = 11 };
+		other.transform.position = creep.transform.position;
+		other.AddComponent<BoxCollider> ();
+		player.transform.Find ("CreepTrigger").SendMessage ("OnTriggerEnter", creep.GetComponent<CapsuleCollider> ());
+		Assert.False (creep.enabled || creep.transform.GetChild (0).gameObject.activeSelf);
+		UnityEngine.Object.Destroy (other);
+		StandIn.Frame (0.02f);
 		Creep ();
 		Assert.True (creep.enabled && creep.transform.GetChild (0).gameObject.activeSelf);
 		StandIn.Run (8f);

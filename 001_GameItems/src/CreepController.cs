@@ -278,9 +278,7 @@ public class CreepController : EnviromentObject {
 			_navAgent.Resume();
 			_navAgent.SetDestination(randomPoint);
 			Vector3 us = transform.position;
-			// This compares distances from the world origin, not the distance between the two
-			// points, so it also passes for far points lying at a similar radius.
-			if (Mathf.Abs(us.sqrMagnitude - randomPoint.sqrMagnitude) < 35) {
+			if ((us - randomPoint).sqrMagnitude < 35) {
 				StartPatroling();
 			}
 			break;
@@ -290,7 +288,7 @@ public class CreepController : EnviromentObject {
 			// inside; non-attackers flee toward a random point.
 			_navAgent.SetDestination(isCanAttack? MySingleton.Instance.isPlayerInside? _spawnSpot.transform.position: target.position: randomPoint);
 
-			if (Mathf.Abs(transform.position.sqrMagnitude - randomPoint.sqrMagnitude) < 35) {
+			if ((transform.position - randomPoint).sqrMagnitude < 35) {
 				RandomizePoint(UnityEngine.Random.Range(100,100));
 			}
 			break;
@@ -309,8 +307,9 @@ public class CreepController : EnviromentObject {
 	}
 	public void SetActiveCreep(bool state,bool checkSphere){
 		if (checkSphere) {
-			if (state && Physics.CheckSphere(transform.position,attackDistance * 1.3f,11)){
+			if (state && Physics.CheckSphere(transform.position,attackDistance * 1.3f,1 << 11)){
 				SetActiveCreep(false);
+				return;
 			}
 		}
 

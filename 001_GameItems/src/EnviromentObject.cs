@@ -11,12 +11,13 @@ public class EnviromentObject : MonoBehaviour, IEnviromentObject
     public bool isHitAble = true;
 
     /// <summary>
-    /// Pooled objects are reused, so HP is refilled from maxHp on every respawn, not only on first
-    /// creation.
+    /// Pooled objects are reused, so HP is refilled from maxHp and hits are taken again on every
+    /// respawn, not only on first creation.
     /// </summary>
     public virtual void OnEnable()
     {
         HP = maxHp;
+        isHitAble = true;
     }
 
     public virtual float GetDamage(int damage, DamageType damageType, RaycastHit hit, Transform sender)

@@ -170,7 +170,7 @@ public class EquipSystem : MonoBehaviour
 
         Interface_AttackButton.instance.Disable();
         SmartPool.Instance.Despawn(_weaponEquiped.gameObject);
-           
+        _weaponEquiped = null;
     }
     
     public void DestroyWeapon() {

@@ -103,6 +103,8 @@ public class ErrorDialog : MonoBehaviour
             // Always looks up the Fishing action, whatever the error is.
             errorAction.TryGetValue( ErrorType.Fishing, out action);
 
+            // Clears earlier listeners, as the action overload does.
+            RemoveListeners();
             if (action != null)
                 ActionButton.GetComponent<Button>().onClick.AddListener(action);
         }

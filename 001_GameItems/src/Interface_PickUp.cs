@@ -36,14 +36,16 @@ public class Interface_PickUp : MonoBehaviour
 		if (CnInputManager.GetButtonDown("Pickup"))
 		{
 			m_IsPressed = true;
-			// Reads the first touch, so a touch must be active when the button goes down.
+			// Reads the touch that has just begun, so a finger already held elsewhere is skipped; a
+			// touch must be active when the button goes down.
 			pos = Input.GetTouch(0).position;
+			foreach (Touch touch in Input.touches) if (touch.phase == TouchPhase.Began) pos = touch.position;
 			var ray = SettingsController.Instance.GetNPCamera().ScreenPointToRay(pos);
 			var raycastedItemss = Physics.RaycastAll(ray, PickupTrigger.interactRange);
 			for (int i = 0; i < raycastedItemss.Length; i++)
 			{
-				var interactList = raycastedItemss[i].collider.GetComponents<Interactable>() ?? // Два вызова
-				                     raycastedItemss[i].collider.GetComponentsInParent<Interactable>();
+				var interactList = raycastedItemss[i].collider.GetComponentsInParent<Interactable>() ?? // Два вызова
+				                     raycastedItemss[i].collider.GetComponents<Interactable>();
 
 				// Stops the whole scan, not just this hit, when no interactables are found.
 				if (interactList == null)

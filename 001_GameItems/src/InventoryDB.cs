@@ -192,6 +192,8 @@ public class InventoryDB : MonoBehaviour
 	{
 		if (inventoryDB != null)
 			inventoryDB.Close();
+		craftDB.Close();
+		cookDB.Close();
 	}
 
 	void RefreshInvetoryFilter(int itemID)

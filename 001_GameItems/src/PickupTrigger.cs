@@ -46,9 +46,9 @@ public class PickupTrigger : MonoBehaviour {
 	
 	void OnTriggerExit(Collider _collider)
 	{
-		// Exit checks only the collider's own object, not its parents, so an icon shown through a
-		// parent component is not hidden here.
-		Interactable[] interactables = _collider.GetComponents<Interactable>();
+		// Exit searches the parents as entry does, so an icon shown through a parent component is
+		// hidden here too.
+		Interactable[] interactables = _collider.GetComponentsInParent<Interactable>();
         if (interactables == null) return;
 
         foreach (Interactable interactable in interactables)

@@ -192,6 +192,8 @@ public class PlacingItemSystem : MonoBehaviour
 		if (_placeData.isCheckDif) {
 			meshRend = placingItem.GetComponent<MeshRenderer>();
 			goodColor = meshRend.material;
+			// The previous placement's tint is freed before a new one is made.
+			Destroy (badColor);
 			badColor = new Material (goodColor);
 			badColor.shader = badShader;
 		}
@@ -255,6 +257,7 @@ public class PlacingItemSystem : MonoBehaviour
 			TurnOff ();
 		} else {
 			InventoryDB.inventoryDB.RemoveItem (_placeData.id, 1);
+			StopCoroutine (_placing);
 			TurnOn (placingItem = SmartPool.Instance.Spawn (Resources.Load ("Items/" + DB_Core.IdToName(_placeData.id)) as GameObject));
 			_placeData = placingItem.GetComponent<PlaceItem> ();
 		}

@@ -220,20 +220,17 @@ public class PlayerAttack : MonoBehaviour
 		RaycastHit hit;
 		// Casts straight down from a point two units ahead and two up to test whether water is in
 		// front of the player.
-		if (Physics.Raycast(transform.position + transform.forward * 2 + transform.up * 2, -Vector3.up, out hit))
+		if (Physics.Raycast(transform.position + transform.forward * 2 + transform.up * 2, -Vector3.up, out hit) && hit.collider.GetComponent<GameWater>())
 		{
-			if (hit.collider.GetComponent<GameWater>())
-			{
-				yield return new WaitForSeconds(2);
-				_audioSource.PlayOneShot(BowShoot[Random.Range(0, BowShoot.Length)], MySingleton.Instance.masterVolume);
-				GameEvents.EventManager.Instance.OnStartFishing();
-				fishingHelper.enabled = true;
-			}
-			else
-			{
-				ErrorDialog.instance.SetError(ErrorDialog.ErrorType.Fishing, ErrorDialog.ActionType.onlyCansel);
-				anim.SetFloat("Fishing", 0);
-			}
+			yield return new WaitForSeconds(2);
+			_audioSource.PlayOneShot(BowShoot[Random.Range(0, BowShoot.Length)], MySingleton.Instance.masterVolume);
+			GameEvents.EventManager.Instance.OnStartFishing();
+			fishingHelper.enabled = true;
+		}
+		else
+		{
+			ErrorDialog.instance.SetError(ErrorDialog.ErrorType.Fishing, ErrorDialog.ActionType.onlyCansel);
+			anim.SetFloat("Fishing", 0);
 		}
 		// When the water test succeeds, attack is left set; FinishFishing clears it later.
 		yield return null;
@@ -299,9 +296,10 @@ public class PlayerAttack : MonoBehaviour
 			attack = MeleeAttack();
 			break;
 		}
-		// Runs the chosen action to the end before the cooldown state is cleared.
+		// Runs the chosen action to the end before the cooldown state is cleared; a cast that
+		// started fishing keeps it until FinishFishing.
 		yield return attack;
-		attack = null;
+		if (!fishingHelper.enabled) attack = null;
 		// Reports remaining durability divided by 300; with integer durability this is
 		// whole-number division.
 		if(weaponType!= WeaponType.Null)

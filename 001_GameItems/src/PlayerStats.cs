@@ -258,6 +258,7 @@ public class PlayerStats : EnviromentObject
 			}
 
 			warm_Level += !SunController.isNight() ? 1 : -1;
+			warm_Level = warm_Level > maxWarmLevel ? maxWarmLevel : warm_Level;
 			// Fire warms by 5 a second only while warmth is under 75% of the cap, e.g. below 1350
 			// of 1800.
 			if (_isFireNear && warm_Level < maxWarmLevel - maxWarmLevel * 0.25f)

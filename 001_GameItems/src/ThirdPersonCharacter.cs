@@ -176,7 +176,7 @@ public class ThirdPersonCharacter : MonoBehaviour
         {
             // Negative jumpLeg gives index 1, otherwise 0; a sound plays only when the leg
             // changes, once per half cycle. leftRightSound needs two clips.
-            if(runCycle < k_Half)
+            if(runCycle < 0)
             {
                 newLeg = 1;
             }

@@ -64,8 +64,9 @@ public class TipsController : MonoBehaviour
             StopCoroutine(tip);
             tip = null;
         }
-        // Static tips stay until replaced; unlike Tip, background is not null-checked here.
-        background.enabled = true;
+        // Static tips stay until replaced; as in Tip, the background is optional.
+        if (background != null)
+            background.enabled = true;
         tipText.text = Localization.GetTip(msg) != string.Empty ? Localization.GetTip(msg) : msg;
         tipText.color = Color.white;
     }

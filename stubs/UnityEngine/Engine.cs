@@ -175,9 +175,12 @@ namespace UnityEngine
 		}
 	}
 
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
 	public struct Touch
 	{
 		public Vector2 position;
+		public TouchPhase phase;
 	}
 
 	/// <summary>Touches the host sets.</summary>

@@ -111,10 +111,15 @@ namespace Control
             }
         }
 
+		private void Update()
+		{
+            // A press is read every frame and kept for the next physics step, which a frame may lack.
+            if (m_Jump == false) m_Jump = CnInputManager.GetButtonDown("Jump");
+		}
+
 		private void FixedUpdate()
 		{
             // read inputs
-            if (m_Jump == false) m_Jump = CnInputManager.GetButtonDown("Jump");
             _moveV = CnInputManager.GetAxis(verticalAxisMove);
             _moveH = CnInputManager.GetAxis(horizontalAxisMove);
             // Pitch accumulates and is clamped to cameraMinMaxAngle; yaw is a per-step delta added

@@ -58,6 +58,7 @@ namespace GameCook
                 temperature += temperature < maxTemperature ? 1 : 0;
                 yield return new WaitForSeconds(1f);
             }
+            _warming = null;
         }
 
         private bool IsFireNear()

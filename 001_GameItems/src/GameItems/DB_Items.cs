@@ -30,7 +30,7 @@ namespace GameItems{
 			nameRes = AllItems.Plant.ToString();
 			if (!DontDestroyOnPickup) {
 				if (DontUsePool) {
-					SmartPool.Instance.Despawn (gameObject);
+					Destroy (gameObject);
 				} else {
 					SmartPool.Instance.Despawn (gameObject);
 				}

@@ -33,10 +33,10 @@ namespace GameItems
 		#endregion
 
 		public void Place () {
-			// Placing also calls Place on the sibling PlaceAble components, and the self check
-			// keeps this from calling itself again.
+			// Placing also calls Place on the sibling PlaceAble components other than PlaceItems,
+			// which keeps this and any second PlaceItem from calling each other again.
 			foreach (var item in GetComponents<PlaceAble>()) {
-				if (item != this) {
+				if (!(item is PlaceItem)) {
 					Debug.LogWarning ("Place()");
 					item.Place ();	
 				}
