@@ -39,7 +39,11 @@ public class Interface_PickUp : MonoBehaviour
 			// Reads the touch that has just begun, so a finger already held elsewhere is skipped; a
 			// touch must be active when the button goes down.
 			pos = Input.GetTouch(0).position;
-			foreach (Touch touch in Input.touches) if (touch.phase == TouchPhase.Began) pos = touch.position;
+			foreach (Touch touch in Input.touches)
+			{
+				if (touch.phase == TouchPhase.Began)
+					pos = touch.position;
+			}
 			var ray = SettingsController.Instance.GetNPCamera().ScreenPointToRay(pos);
 			var raycastedItemss = Physics.RaycastAll(ray, PickupTrigger.interactRange);
 			for (int i = 0; i < raycastedItemss.Length; i++)
