@@ -4,16 +4,16 @@ using System.Collections;
 public class CreepSpawnSpot : MonoBehaviour {
 	public GameObject[] creepsPrefabs;
 	public GameObject thisSpotPrefab;
-	GameObject Instant;
+	GameObject creep;
 	int ran;
 
 	public bool isRandomize = true;
 	void Start () {
-		SpotStart_v2();
+		SpotStart();
 	}
 
 
-	void SpotStart_v2(){
+	void SpotStart(){
 
 
 		if (isRandomize) {
@@ -35,22 +35,22 @@ public class CreepSpawnSpot : MonoBehaviour {
 		if (prefab != null) {
 			// Any creep still owned by this spot is returned to the pool before the new one is
 			// spawned, so each spot holds at most one creep.
-			if (Instant != null) {
-				SmartPool.Instance.Despawn(Instant);
+			if (creep != null) {
+				SmartPool.Instance.Despawn(creep);
 			}
 			// The spawn is offset by 0 to 2 units on x and z so creeps do not appear exactly on
 			// the spot's pivot.
-			Instant = SmartPool.Instance.Spawn(prefab, transform.position+new Vector3(UnityEngine.Random.Range(0f,2f),0,UnityEngine.Random.Range(0f,2f)), Quaternion.identity);
-			if (Instant != null){
-				Instant.transform.SetParent(transform);
-				Instant.transform.Rotate(0,UnityEngine.Random.rotation.eulerAngles.y,0);
-				Instant.GetComponent<NavMeshAgent>().enabled = true;
-				if (Instant.GetComponent<CreepController>()){
+			creep = SmartPool.Instance.Spawn(prefab, transform.position+new Vector3(UnityEngine.Random.Range(0f,2f),0,UnityEngine.Random.Range(0f,2f)), Quaternion.identity);
+			if (creep != null){
+				creep.transform.SetParent(transform);
+				creep.transform.Rotate(0,UnityEngine.Random.rotation.eulerAngles.y,0);
+				creep.GetComponent<NavMeshAgent>().enabled = true;
+				if (creep.GetComponent<CreepController>()){
 					// The creep spawns inactive and has to be switched on by SetActiveCreep(true).
-					Instant.GetComponent<CreepController>().SetActiveCreep(false);
+					creep.GetComponent<CreepController>().SetActiveCreep(false);
 				}
 			} else {
-				Debug.LogError(Instant + " "+ Instant);
+				Debug.LogError(creep + " "+ creep);
 			}
 		} else {
 			Debug.LogError("respawnCreepForTime"+prefab);

@@ -127,18 +127,18 @@ public class DataService
 
 	#region Items
 
-	static Dictionary<AllItems, ItemData> _bet;
+	static Dictionary<AllItems, ItemData> _itemsData;
 
 	/// <summary>
 	/// The data of every item, read once from the items database.
 	/// </summary>
-	public static Dictionary<AllItems, ItemData> bet
+	public static Dictionary<AllItems, ItemData> itemsData
 	{
 		get
 		{
-			if (_bet == null)
-				_bet = LoadItemData();
-			return _bet;
+			if (_itemsData == null)
+				_itemsData = LoadItemData();
+			return _itemsData;
 		}
 	}
 
@@ -150,7 +150,7 @@ public class DataService
 	public static ItemData GetItemData(AllItems item)
 	{
 		ItemData data;
-		bet.TryGetValue(item, out data);
+		itemsData.TryGetValue(item, out data);
 		return data;
 	}
 

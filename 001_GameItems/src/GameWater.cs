@@ -138,10 +138,10 @@ public class GameWater : MonoBehaviour {
 		// Steps come every 0.3 s across 25 s, which is about 84 updates. For example, at i = 12.5
 		// the bar shows 0.5. If the loop runs to the end, the game is over.
 		int secondsToDeath = 25;
-		float FPS = 0.3f;
-		for (float i = 0; i < secondsToDeath; i = i + FPS)
+		float step = 0.3f;
+		for (float i = 0; i < secondsToDeath; i = i + step)
 		{
-			yield return new WaitForSeconds(FPS);
+			yield return new WaitForSeconds(step);
 
 			oxygenFill.fillAmount = (float)(secondsToDeath - i) / secondsToDeath;
 		}

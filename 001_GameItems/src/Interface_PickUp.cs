@@ -45,11 +45,11 @@ public class Interface_PickUp : MonoBehaviour
 					pos = touch.position;
 			}
 			var ray = SettingsController.Instance.GetNPCamera().ScreenPointToRay(pos);
-			var raycastedItemss = Physics.RaycastAll(ray, PickupTrigger.interactRange);
-			for (int i = 0; i < raycastedItemss.Length; i++)
+			var hits = Physics.RaycastAll(ray, PickupTrigger.interactRange);
+			for (int i = 0; i < hits.Length; i++)
 			{
-				var interactList = raycastedItemss[i].collider.GetComponentsInParent<Interactable>() ?? // Два вызова
-				                     raycastedItemss[i].collider.GetComponents<Interactable>();
+				var interactList = hits[i].collider.GetComponentsInParent<Interactable>() ?? // Два вызова
+				                     hits[i].collider.GetComponents<Interactable>();
 
 				// Stops the whole scan, not just this hit, when no interactables are found.
 				if (interactList == null)
@@ -81,18 +81,18 @@ public class Interface_PickUp : MonoBehaviour
 		{
 			// On release, items with an interactTime of zero are used at once; timed ones are left
 			// to the coroutine.
-			Interactable ii = null;
+			Interactable interactable = null;
 			m_IsPressed = false;
 
 			// Reuses the press position, so the release acts on what was under the original touch.
 			var ray = SettingsController.Instance.GetNPCamera().ScreenPointToRay(pos);
-			var raycastedItemss = Physics.RaycastAll(ray, PickupTrigger.interactRange);
-			for (int i = 0; i < raycastedItemss.Length; i++)
+			var hits = Physics.RaycastAll(ray, PickupTrigger.interactRange);
+			for (int i = 0; i < hits.Length; i++)
 			{
-				if ((ii = raycastedItemss[i].collider.GetComponentInParent<Interactable>()) == null)
+				if ((interactable = hits[i].collider.GetComponentInParent<Interactable>()) == null)
 					continue;
-				if (ii.canInteract && ii.interactTime==0)
-					ii.Use();
+				if (interactable.canInteract && interactable.interactTime==0)
+					interactable.Use();
 			}
 
 		}

@@ -16,7 +16,7 @@ public class Interface_TargetInfo : MonoBehaviour
 		instance = this;
 	}
 
-	public void SetInto(float fillAmount, string name)
+	public void SetInfo(float fillAmount, string name)
 	{
 		fill.fillAmount = fillAmount;
 		targetName.text = name;

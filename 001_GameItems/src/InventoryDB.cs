@@ -95,7 +95,7 @@ public class InventoryDB : MonoBehaviour
 	/// Rebuilds inventory slots from the table. Records with a count of zero or less are skipped,
 	/// and a filter of 0 means all item types.
 	/// </summary>
-	public void CreatingSlots<T>(DataService dts, string tableName, GameObject prafab, Transform parent, int itemTypeFilter) where T : BaseSlot
+	public void CreatingSlots<T>(DataService dts, string tableName, GameObject prefab, Transform parent, int itemTypeFilter) where T : BaseSlot
 	{
 		// Closes the context menu, which may still point at a slot that is about to be despawned.
 		GameItems.ContextMenu.Instance.Disable();
@@ -116,7 +116,7 @@ public class InventoryDB : MonoBehaviour
 				continue;
 			}
 
-			TempSlot = SmartPool.Instance.Spawn(prafab, parent, Vector3.one);
+			TempSlot = SmartPool.Instance.Spawn(prefab, parent, Vector3.one);
 			TempSlot.GetComponent<BaseSlot>().UpdateSlot(record.id, record.count);
 		}
 

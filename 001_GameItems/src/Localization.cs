@@ -68,18 +68,18 @@ public class Localization : MonoBehaviour
     /// </summary>
     public static string GetValueWithinCategory(string category, string  key)
     {
-        string ssss;
-        var kkk = LanguageManager.Instance.GetKeysWithinCategory(category);
-        if (kkk.Exists(x => x == category + key))
+        string value;
+        var keys = LanguageManager.Instance.GetKeysWithinCategory(category);
+        if (keys.Exists(x => x == category + key))
         {
-            ssss =LanguageManager.Instance.GetTextValue(kkk.Find(x => x == category + key));
+            value =LanguageManager.Instance.GetTextValue(keys.Find(x => x == category + key));
         }
         else
         {
             Debug.LogWarningFormat("[Cant translate item name: {0}]",key);
-            ssss = key;
+            value = key;
         }
-        return ssss;
+        return value;
     }
 
     public void ПроверкаБандла()

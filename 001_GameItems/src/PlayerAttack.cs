@@ -124,12 +124,12 @@ public class PlayerAttack : MonoBehaviour
 			currentArrow.transform.SetParent(arrowBox);
 			// Counts the degrees removed so the field of view is restored by the same amount even
 			// if the draw ends early.
-			int deltaFOW = 0;
+			int deltaFOV = 0;
 			// At most 35 one-degree steps; letting go of the button stops the zoom early.
 			for (int i = 0; i < 35; i++)
 			{
 				SettingsController.Instance.FPCamera.fieldOfView -= 1;
-				deltaFOW++;
+				deltaFOV++;
 				yield return new WaitForSeconds(0.0005f);
 				if (!CnInputManager.GetButton("Attack"))
 					break;
@@ -150,7 +150,7 @@ public class PlayerAttack : MonoBehaviour
 			currentArrow.GetComponent<ArrowScript>().Launch();
 			_audioSource.PlayOneShot(BowShoot[Random.Range(0, BowShoot.Length)], MySingleton.Instance.masterVolume);
 			anim.SetFloat("Bow", 0);
-			SettingsController.Instance.FPCamera.fieldOfView += deltaFOW;
+			SettingsController.Instance.FPCamera.fieldOfView += deltaFOV;
 		}
 		else
 		{
@@ -167,23 +167,23 @@ public class PlayerAttack : MonoBehaviour
 		anim.SetFloat("Attack", 1);
 		yield return new WaitForSeconds(0.4f);
 		anim.SetFloat("Attack", 0);
-		RaycastHit[] hit = Physics.SphereCastAll(cameraTransform.position, 0.2f, cameraTransform.forward, attackRange);
+		RaycastHit[] hits = Physics.SphereCastAll(cameraTransform.position, 0.2f, cameraTransform.forward, attackRange);
 		Debug.DrawRay(cameraTransform.position, cameraTransform.forward, Color.blue, 1);
 		// Only the first non-trigger environment object hit is damaged; the break ends the loop.
-		foreach (RaycastHit ch in hit)
+		foreach (RaycastHit hit in hits)
 		{
 			// Skips trigger volumes and the player's own collider so the swing never hits itself.
-			if (ch.collider.isTrigger || ch.collider == GetComponent<Collider>())
+			if (hit.collider.isTrigger || hit.collider == GetComponent<Collider>())
 				continue;
 			// Searched on parents first so child colliders of a larger object still count.
-			var eo = ch.collider.GetComponentInParent<EnviromentObject>();
+			var eo = hit.collider.GetComponentInParent<EnviromentObject>();
 			if (eo == null)
 			{
-				eo = ch.collider.GetComponent<EnviromentObject>();
+				eo = hit.collider.GetComponent<EnviromentObject>();
 				if (eo == null)
 					continue;
 			}
-			var fill = eo.GetDamage(baseDamage + addDamage, damageType, ch, transform);
+			var fill = eo.GetDamage(baseDamage + addDamage, damageType, hit, transform);
 			// Hit sounds play only when the equipped tool adds damage.
 			if (addDamage > 0)
 			{
@@ -200,7 +200,7 @@ public class PlayerAttack : MonoBehaviour
 			// Hitting a target type different from the tool's damage type wears the tool twice as
 			// fast, e.g. 2 becomes 4.
 			EquipSystem.Instance.DisDurability(disDurability * (eo.objectType == damageType ? 1 : 2));
-			Interface_TargetInfo.instance.SetInto(fill, eo.objectType.ToString());
+			Interface_TargetInfo.instance.SetInfo(fill, eo.objectType.ToString());
 			break;
 		}
 		yield return new WaitForSeconds(0.1f);

@@ -62,22 +62,22 @@ public class PlayerStats : EnviromentObject
 
 	public static void PlayerStart()
 	{
-		if (ih == null)
+		if (playerStartHandler == null)
 		{
 			Debug.LogError("playerStart == null");
 			return;
 		}
-		ih();
+		playerStartHandler();
 	}
 
 	public static void PlayerUpdate()
 	{
-		if (ii == null)
+		if (playerUpdateHandler == null)
 		{
 			Debug.LogError("playerUpdate == null");
 			return;
 		}
-		ii();
+		playerUpdateHandler();
 	}
 
 	void Update()
@@ -149,10 +149,10 @@ public class PlayerStats : EnviromentObject
 
 	void Eating(int id)
 	{
-		GameItems.ItemData its = DataService.GetItemData(id);
-		eat_Level += its.eatScores;
-		health_Level += its.healthScores;
-		water_Level += its.waterScores;
+		GameItems.ItemData item = DataService.GetItemData(id);
+		eat_Level += item.eatScores;
+		health_Level += item.healthScores;
+		water_Level += item.waterScores;
 		InventoryDB.inventoryDB.RemoveItem(id, 1);
 	}
 
@@ -299,7 +299,7 @@ public class PlayerStats : EnviromentObject
 		damageIndicator = indicateDamage();
 		StartCoroutine(damageIndicator);
 	}
-	static EmptyHandler ih, ii;
+	static EmptyHandler playerStartHandler, playerUpdateHandler;
 
 	/// <summary>
 	/// Custom accessors keep the delegates in private fields that PlayerStart and PlayerUpdate
@@ -310,12 +310,12 @@ public class PlayerStats : EnviromentObject
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		add
 		{
-			ih += value;
+			playerStartHandler += value;
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		remove
 		{
-			ih -= value;
+			playerStartHandler -= value;
 		}
 	}
 	public static event GameEvents.EmptyHandler playerUpdate
@@ -323,12 +323,12 @@ public class PlayerStats : EnviromentObject
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		add
 		{
-			ii += value;
+			playerUpdateHandler += value;
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		remove
 		{
-			ii -= value;
+			playerUpdateHandler -= value;
 		}
 	}
 

@@ -22,9 +22,9 @@ public class StartLevelLoading : MonoBehaviour
     }
 
 
-    public IEnumerator LoadLevel(string indexLevel) {
+    public IEnumerator LoadLevel(string levelName) {
 
-		async = Application.LoadLevelAsync(indexLevel);
+		async = Application.LoadLevelAsync(levelName);
 		// Progress reaches only part of the bar while the scene activates, so the bar may not show
 		// full before the switch.
 		while (!async.isDone) {
@@ -34,7 +34,7 @@ public class StartLevelLoading : MonoBehaviour
 		yield return async;
 	}
 
-	public void Load(string value) {
-            StartCoroutine(LoadLevel(value));
+	public void Load(string levelName) {
+            StartCoroutine(LoadLevel(levelName));
 	}
 }

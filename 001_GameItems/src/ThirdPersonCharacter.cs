@@ -170,13 +170,13 @@ public class ThirdPersonCharacter : MonoBehaviour
         }
     }
 
-    public void playStepSound(float runCycle)
+    public void playStepSound(float jumpLeg)
     {
         if (m_IsSwim == false)
         {
             // Negative jumpLeg gives index 1, otherwise 0; a sound plays only when the leg
             // changes, once per half cycle. leftRightSound needs two clips.
-            if(runCycle < 0)
+            if(jumpLeg < 0)
             {
                 newLeg = 1;
             }
@@ -264,8 +264,8 @@ public class ThirdPersonCharacter : MonoBehaviour
         m_Animator.applyRootMotion = false;
         // Cast starts 0.1 above the feet; the first non-trigger hit other than our own capsule
         // counts as ground and turns root motion on.
-        RaycastHit[] rs = Physics.SphereCastAll(transform.position + Vector3.up * 0.1f, m_Capsule.radius, Vector3.down, m_GroundCheckDistance);
-        foreach(RaycastHit hit in rs)
+        RaycastHit[] groundHits = Physics.SphereCastAll(transform.position + Vector3.up * 0.1f, m_Capsule.radius, Vector3.down, m_GroundCheckDistance);
+        foreach(RaycastHit hit in groundHits)
         {
             if (hit.collider.isTrigger == false && hit.collider != m_Capsule)
             {
@@ -277,12 +277,12 @@ public class ThirdPersonCharacter : MonoBehaviour
         }
         // Casts down from step height + 0.4 and snaps onto the last non-trigger hit in array
         // order, zeroing vertical speed; this lifts the character onto steps.
-        RaycastHit[] rs2 = Physics.RaycastAll(transform.position + Vector3.up * m_stepOffset + Vector3.up * 0.4f, Vector3.down, m_stepOffset + 0.4f);
-        for (int j = rs2.Length - 1; j >= 0; j--)
+        RaycastHit[] stepHits = Physics.RaycastAll(transform.position + Vector3.up * m_stepOffset + Vector3.up * 0.4f, Vector3.down, m_stepOffset + 0.4f);
+        for (int j = stepHits.Length - 1; j >= 0; j--)
         {
-            if (rs2[j].collider.isTrigger == false)
+            if (stepHits[j].collider.isTrigger == false)
             {
-                transform.position = rs2[j].point;
+                transform.position = stepHits[j].point;
                 m_Rigidbody.velocity = new Vector3(m_Rigidbody.velocity.x, 0, m_Rigidbody.velocity.z);
                 break;
             }

@@ -36,16 +36,16 @@ public class Tree : Rock
             return _rb;
         }
     }
-    SphereCollider _sp;
-    SphereCollider sp
+    SphereCollider _sphereCollider;
+    SphereCollider sphereCollider
     {
         get
         {
-            if (_sp == null)
+            if (_sphereCollider == null)
             {
-                _sp = gameObject.AddComponent<SphereCollider>();
+                _sphereCollider = gameObject.AddComponent<SphereCollider>();
             }
-            return _sp;
+            return _sphereCollider;
         }
     }
     int spawnHight;
@@ -118,9 +118,9 @@ public class Tree : Rock
         rb.angularDrag = 10f;
         rb.mass = 20;
         // Trigger sphere sits at the crown so touching terrain means the tree has landed.
-        sp.center = capsuleCollider.height * Vector3.up;
-        sp.radius = 2f;
-        sp.isTrigger = true;
+        sphereCollider.center = capsuleCollider.height * Vector3.up;
+        sphereCollider.radius = 2f;
+        sphereCollider.isTrigger = true;
 
     }
 

@@ -101,9 +101,9 @@ namespace Fishing
             while (Pulled)
             {
                 Debug.Log("RandomizePossition");
-                var _ran = UnityEngine.Random.Range(randomPossitionInterval.x, randomPossitionInterval.y);
-                Debug.Log("RandomizePossition" + _ran);
-                yield return new WaitForSeconds(_ran);
+                var interval = UnityEngine.Random.Range(randomPossitionInterval.x, randomPossitionInterval.y);
+                Debug.Log("RandomizePossition" + interval);
+                yield return new WaitForSeconds(interval);
                 if (setRandomPossitionHandler != null)
                     setRandomPossitionHandler.Invoke();
             }
@@ -115,9 +115,9 @@ namespace Fishing
         private IEnumerator WaitForFish()
         {
             // Int overload, so the bite comes after 3 to 9 whole seconds.
-            var _wait = UnityEngine.Random.Range(3, 10);
-            Debug.Log("wait for fish "+ _wait);
-            yield return new WaitForSeconds(_wait);
+            var wait = UnityEngine.Random.Range(3, 10);
+            Debug.Log("wait for fish "+ wait);
+            yield return new WaitForSeconds(wait);
         }
 
         /// <summary>

@@ -71,13 +71,13 @@ namespace GameCook
             itemImage.color = Color.white;
             foreach (var i in InventoryDB.cookDB.GetTableData(DB_Core.IdToName(item.id)))
             {
-                var _t = Instantiate<GameObject>(prefab);
+                var slot = Instantiate<GameObject>(prefab);
                 // Scale is reset after parenting so slots keep their size under the scaled UI
                 // root.
-                _t.transform.SetParent(craftRoot);
-                _t.transform.localScale = Vector3.one;
-                _t.GetComponent<BaseSlot>().UpdateSlot(i.name, i.count);
-                _t.GetComponent<BaseSlot>().SetActiveCountText(true);
+                slot.transform.SetParent(craftRoot);
+                slot.transform.localScale = Vector3.one;
+                slot.GetComponent<BaseSlot>().UpdateSlot(i.name, i.count);
+                slot.GetComponent<BaseSlot>().SetActiveCountText(true);
             }
 
         }

@@ -45,13 +45,13 @@ namespace GameItems
 		/// Loaded once from the "ItemsSheet" resource on first access and kept for the whole
 		/// session.
 		/// </summary>
-		static UnityEngine.Sprite[] _items;
+		static UnityEngine.Sprite[] _itemsSprites;
 		public static UnityEngine.Sprite[] itemsSprites {
 			get {
-				if (_items == null) {
-					_items = Resources.LoadAll<Sprite> ("ItemsSheet");
+				if (_itemsSprites == null) {
+					_itemsSprites = Resources.LoadAll<Sprite> ("ItemsSheet");
 				}
-				return _items;
+				return _itemsSprites;
 			}
 		}
 

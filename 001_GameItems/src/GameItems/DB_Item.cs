@@ -59,7 +59,7 @@ namespace GameItems{
 			int amount = UnityEngine.Random.Range(count,maxCount);
 			DespawnIcon();
 			ItemData data;
-			DataService.bet.TryGetValue((AllItems)id,out data);
+			DataService.itemsData.TryGetValue((AllItems)id,out data);
 			InventoryDB.inventoryDB.AddItem(id,amount);
 			EventManager.Instance.OnAddLog(id,amount);
 			if (!DontDestroyOnPickup) {

@@ -11,16 +11,16 @@ namespace GameItems{
 		public override void AddItem ()
 		{
 			DespawnIcon();
-			bool isADd = false;
-			float add = UnityEngine.Random.Range(0f,1);
+			bool isAdded = false;
+			float roll = UnityEngine.Random.Range(0f,1);
 			for (int i = 0; i< chances.Length;i++){
 				// Each entry is rolled against the same single number, so a low roll can award
 				// several items at once, and an entry with chance 1 is always given.
-				if (chances[i] > add) {
+				if (chances[i] > roll) {
 					Debug.LogWarning(InventoryDB.inventoryDB);
 					InventoryDB.inventoryDB.AddItem((int)items[i],counts[i]);
 					EventManager.Instance.OnAddLog((int)items[i],counts[i]);
-					isADd = true;
+					isAdded = true;
 				}
 			}
 			// After pickup the object is reset to report as a plant with id 0; the empty-result
@@ -40,7 +40,7 @@ namespace GameItems{
 				Invoke("SetPickupAble",60);
 			}
 
-			if (!isADd){
+			if (!isAdded){
 				EventManager.Instance.OnAddLog(id,0);
 			}
 		}

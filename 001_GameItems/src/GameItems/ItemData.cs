@@ -152,7 +152,7 @@ namespace GameItems
 			return list.ToArray ();
 		}
 
-		ItemDataDB ht(ItemTypes t) {
+		ItemDataDB ToDB(ItemTypes t) {
 			return new ItemDataDB() {
 				id = this.id,
 				_typeItem = ((AllItems)id).ToString(),
