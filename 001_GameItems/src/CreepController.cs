@@ -44,7 +44,7 @@ public class CreepController : EnviromentObject {
 	AudioClip [] attackSounds;
 
 	[SerializeField]
-	new Collider rigidCollider;
+	Collider rigidCollider;
 
 	[SerializeField]
 	State creepState { get {
@@ -277,8 +277,7 @@ public class CreepController : EnviromentObject {
 		case State.patrol:
 			_navAgent.Resume();
 			_navAgent.SetDestination(randomPoint);
-			Vector3 us = transform.position;
-			if ((us - randomPoint).sqrMagnitude < 35) {
+			if ((transform.position - randomPoint).sqrMagnitude < 35) {
 				StartPatroling();
 			}
 			break;

@@ -45,7 +45,7 @@ public class EnviromentObject : MonoBehaviour, IEnviromentObject
 
         // Returns remaining health as a fraction; it can go below zero, e.g. HP -10 of 50 gives
         // -0.2. maxHp must not be 0.
-        return ((float)HP / (float)maxHp);
+        return ((float)HP / maxHp);
     }
 
     public virtual float GetDamage(int damage, DamageType damageType, Transform sender)
@@ -68,7 +68,7 @@ public class EnviromentObject : MonoBehaviour, IEnviromentObject
             }
         }
 
-        return ((float)HP / (float)maxHp);
+        return ((float)HP / maxHp);
     }
 
     public virtual float GetDamage(int damage)
@@ -85,7 +85,7 @@ public class EnviromentObject : MonoBehaviour, IEnviromentObject
             }
         }
 
-        return ((float)HP / (float)maxHp);
+        return ((float)HP / maxHp);
     }
 
     /// <summary>

@@ -169,7 +169,7 @@ public class EquipSystem : MonoBehaviour
         InventoryDB.inventoryDB.SetDurability(db_item.id, (int)equipedItemDurability);
 
         Interface_AttackButton.instance.Disable();
-        SmartPool.Instance.Despawn(_weaponEquiped.gameObject);
+        SmartPool.Instance.Despawn(_weaponEquiped);
         _weaponEquiped = null;
     }
     
@@ -185,7 +185,7 @@ public class EquipSystem : MonoBehaviour
         InventoryDB.inventoryDB.SetDurability(db_item.id, 0);
         equipedItems.Remove(DataService.GetItemData(db_item.id).equip);
 
-        SmartPool.Instance.Despawn(_weaponEquiped.gameObject);
+        SmartPool.Instance.Despawn(_weaponEquiped);
         _weaponEquiped = null;
     }
 

@@ -37,7 +37,7 @@ public class GameBoat : InteractableBase
 
     public override GameObject icon { set; get; }
 
-    public override string path { get { return IconPath.BoatIcon.ToString(); } }
+    public override string path { get { return IconPath.BoatIcon; } }
 
     public override void Use()
     {
@@ -51,7 +51,7 @@ public class GameBoat : InteractableBase
             boatSeatHandler.Invoke(state);
         cc.enabled = state;
         // Leaving puts the player one unit above the seat so they do not spawn inside it.
-        ThirdPersonUserControl.instance.transform.position = !state ? seatPosition.position + Vector3.up * 1f : seatPosition.position;
+        ThirdPersonUserControl.instance.transform.position = !state ? seatPosition.position + Vector3.up : seatPosition.position;
         ThirdPersonUserControl.instance.transform.SetParent(!state ? null : seatPosition);
         ThirdPersonUserControl.instance.m_Boat = !state ? null : this;
         // Seated player is kinematic and unanimated so it rides with the seat parent instead of

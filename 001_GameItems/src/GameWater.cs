@@ -143,20 +143,17 @@ public class GameWater : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(step);
 
-			oxygenFill.fillAmount = (float)(secondsToDeath - i) / secondsToDeath;
+			oxygenFill.fillAmount = (secondsToDeath - i) / secondsToDeath;
 		}
 		SaveController.instance.GameOver ();
 	}
 
 	void CheckUnderwater()
 	{
-		Vector3 cameraPos;
 		// With no camera the previous state is kept, so no change is raised.
 		if (_camera)
 		{
-			
-			cameraPos = _camera.position;
-			isUnderWater = cameraPos.y < transform.position.y;
+			isUnderWater = _camera.position.y < transform.position.y;
 		}
 
 		// OnStateChange runs only when the state flips, not on every player update.

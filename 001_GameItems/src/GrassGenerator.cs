@@ -49,8 +49,7 @@ public class GrassGenerator : MonoBehaviour {
 			RaycastHit[] hits = Physics.RaycastAll (randomPossition, -Vector3.up);
 			foreach (RaycastHit hit in hits) {
 				if (hit.transform.tag == Tag) {
-					Vector3 point = hit.point;
-					if (point.y < range.y) {
+					if (hit.point.y < range.y) {
 						if (hit.point.y > range.x) {
 							GameObject clone = SmartPool.Instance.Spawn(prefabs[Random.Range(0,prefabs.Length)], hit.point, Quaternion.identity);
 							clone.transform.up = Vector3.Normalize ((hit.normal + Vector3.up));

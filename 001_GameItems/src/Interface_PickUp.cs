@@ -119,13 +119,11 @@ public class Interface_PickUp : MonoBehaviour
 			// hits something; otherwise it cancels.
 			if (!m_IsPressed)
 			{
-				var direction = pos;
-
-				foreach (var hit in Physics.RaycastAll(SettingsController.Instance.GetNPCamera().ScreenPointToRay(direction), PickupTrigger.interactRange))
+				foreach (var hit in Physics.RaycastAll(SettingsController.Instance.GetNPCamera().ScreenPointToRay(pos), PickupTrigger.interactRange))
 				{
-					var a = raycastedItems = hit.collider.GetComponentsInParent<DB_Item>();
+					raycastedItems = hit.collider.GetComponentsInParent<DB_Item>();
 
-					if (a != null && raycastedItem.canInteract)
+					if (raycastedItems != null && raycastedItem.canInteract)
 					{
 						check = true;
 					}

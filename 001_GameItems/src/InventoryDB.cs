@@ -74,11 +74,11 @@ public class InventoryDB : MonoBehaviour
 						}
 				
 
-						TempSlot = (GameObject)Instantiate(prefab);  
+						TempSlot = Instantiate(prefab);  
 				
 						if (!TempSlot)
 						{
-							TempSlot = (GameObject)Instantiate(prefab);  
+							TempSlot = Instantiate(prefab);  
 						}
 
 						TempSlot.transform.SetParent(root);			 
@@ -86,8 +86,7 @@ public class InventoryDB : MonoBehaviour
 				
 						T slot = TempSlot.GetComponent<T>();
 						slot.UpdateSlot(s, 1);
-						T slot2 = TempSlot.GetComponent<T>();
-						slot2.SetActiveCountText(false);
+						slot.SetActiveCountText(false);
 				}						
 	}
 
@@ -205,9 +204,8 @@ public class InventoryDB : MonoBehaviour
 	/// Cooks the recipe whose result id is given. Ingredients are removed and the result is added;
 	/// cooked meat yields 10, everything else 1.
 	/// </summary>
-	void CookButton(int value)
+	void CookButton(int cookResultID)
 	{
-		int cookResultID = value;  
 		Debug.LogError(cookResultID);
 		if (CraftManager.ChechCraftIngridients(cookResultID, cookDB, 1))
 		{

@@ -145,11 +145,11 @@ public class ModifyFirstPersonController : MonoBehaviour
 
 			// Move Rotation
 
-			rotationLeftRight = CnControls.CnInputManager.GetAxis("MouseTouchX") * sensX * 1;
+			rotationLeftRight = CnControls.CnInputManager.GetAxis("MouseTouchX") * sensX;
 		 	
 			transform.Rotate(0, rotationLeftRight, 0);
 		
-			verticalRotation -= CnControls.CnInputManager.GetAxis("MouseTouchY") * sensX* 1;
+			verticalRotation -= CnControls.CnInputManager.GetAxis("MouseTouchY") * sensX;
 
 			// Pitch is clamped to minY..maxY, by default -45 to 45 degrees.
 			verticalRotation = Mathf.Clamp(verticalRotation, minY, maxY);
@@ -186,8 +186,6 @@ public class ModifyFirstPersonController : MonoBehaviour
 
 
 
-			Rigidbody rb = GetComponent<Rigidbody>();
-		
 			// Постоянные пересчёты скорости с учётом текущего поворотов камеры
 			speed = transform.rotation * speed * Time.deltaTime;
 		

@@ -215,7 +215,7 @@ public class PlacingItemSystem : MonoBehaviour
         _placing = null;
         if (placingItem != null)
         {
-            SmartPool.Instance.Despawn (placingItem.gameObject);
+            SmartPool.Instance.Despawn (placingItem);
             // Returns _placeData.count items to the inventory, which undoes the removal done in Place.
             InventoryDB.inventoryDB.AddItem(_placeData.id, _placeData.count);
         }
@@ -274,8 +274,8 @@ public class PlacingItemSystem : MonoBehaviour
         var xRot = rot.x / 180f * Mathf.PI;
         var result = Vector3.one;
         result.x = vector.x;
-        result.y = 1 * vector.y * Mathf.Cos(xRot) + 1 * vector.z * Mathf.Sin(xRot);
-        result.z = -1 * vector.y * Mathf.Sin(xRot) + 1 * vector.z * Mathf.Cos(xRot);
+        result.y = vector.y * Mathf.Cos(xRot) + vector.z * Mathf.Sin(xRot);
+        result.z = -vector.y * Mathf.Sin(xRot) + vector.z * Mathf.Cos(xRot);
         return result;
     }
 }

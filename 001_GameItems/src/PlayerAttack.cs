@@ -141,8 +141,6 @@ public class PlayerAttack : MonoBehaviour
 			}
 			// The arrow is taken from the inventory only on release, not when the draw starts.
 			InventoryDB.inventoryDB.RemoveItem(DB_Core.ItemToId(AllItems.Arrows), 1);
-			Vector3 temp = currentArrow.transform.position;
-			currentArrow.transform.position = temp;
 			// Detached from the arrow box so it flies free, aimed along the main camera's forward
 			// axis.
 			currentArrow.transform.SetParent(null);

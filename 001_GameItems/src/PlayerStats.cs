@@ -286,7 +286,7 @@ public class PlayerStats : EnviromentObject
 
 			UpdateBars();
 			// The heal button shows at 20% health or less, e.g. 120 of 600.
-			InterfaceController.Instance.SetActiveHealButton(health_Level <= maxHealth * 0.2f? true : false);
+			InterfaceController.Instance.SetActiveHealButton(health_Level <= maxHealth * 0.2f);
 			if(health_Level <= 0 && !MySingleton.isTest)
 				SaveController.instance.GameOver();
 			yield return new WaitForSeconds(1);
@@ -307,12 +307,10 @@ public class PlayerStats : EnviromentObject
 	/// </summary>
 	public static event GameEvents.EmptyHandler playerStart
 	{
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		add
 		{
 			playerStartHandler += value;
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		remove
 		{
 			playerStartHandler -= value;
@@ -320,12 +318,10 @@ public class PlayerStats : EnviromentObject
 	}
 	public static event GameEvents.EmptyHandler playerUpdate
 	{
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		add
 		{
 			playerUpdateHandler += value;
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		remove
 		{
 			playerUpdateHandler -= value;

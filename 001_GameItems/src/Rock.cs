@@ -36,7 +36,7 @@ public class Rock : EnviromentObject {
             }
         }
         // Remaining health fraction; it can go below zero after the killing hit.
-        return (float)HP / (float)maxHp;
+        return (float)HP / maxHp;
     }
 
     public void PeriodDrop( RaycastHit hit)

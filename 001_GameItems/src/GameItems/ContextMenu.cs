@@ -46,7 +46,7 @@ namespace GameItems
 			this.activeID = id;
 			transform.SetParent(trans);
 			// 100 units above the item, in the parent's local space.
-			transform.localPosition = Vector3.zero + Vector3.up*100;
+			transform.localPosition = Vector3.up*100;
 			// Scale is reset after reparenting.
 			transform.localScale = Vector3.one;
 			canvas.enabled = true;

@@ -146,7 +146,7 @@ namespace GameItems
 		/// </summary>
 		public Sprite GetItemSprite () {
 			foreach (Sprite item in itemsSprites) {
-				if (item.name.ToUpper() == IdToName (id).ToString ().ToUpper ()) {
+				if (item.name.ToUpper() == IdToName (id).ToUpper ()) {
 					return item;
 				}
 			}

@@ -29,7 +29,7 @@ namespace GameItems{
 
 		public override string path {
 			get {
-				return IconPath.PickUpIcon.ToString();
+				return IconPath.PickUpIcon;
 			}
 		}
 
@@ -58,8 +58,6 @@ namespace GameItems{
 			// 1; when both are equal it is count.
 			int amount = UnityEngine.Random.Range(count,maxCount);
 			DespawnIcon();
-			ItemData data;
-			DataService.itemsData.TryGetValue((AllItems)id,out data);
 			InventoryDB.inventoryDB.AddItem(id,amount);
 			EventManager.Instance.OnAddLog(id,amount);
 			if (!DontDestroyOnPickup) {

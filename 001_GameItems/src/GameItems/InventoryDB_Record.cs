@@ -24,17 +24,15 @@ namespace GameItems
 		/// </summary>
 		public string GetName()
 		{
-			string st = name;
 			string rec = string.Empty;
-			foreach (var item in st)
+			foreach (var item in name)
 			{
 				if (item != ' ')
 				{
 					rec = rec + item;
 				}
 			}
-			st = rec;
-			return st;
+			return rec;
 		}
 		public override string ToString()
 		{

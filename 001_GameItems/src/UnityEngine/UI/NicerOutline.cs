@@ -115,7 +115,7 @@ namespace UnityEngine.UI
             // size 20 with a max of 41 gives 20/40 = 0.5.
             var textSizeMultiplyer = 1f;
             if (text && text.resizeTextForBestFit)
-                textSizeMultiplyer = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (float)(text.resizeTextMaxSize-1);
+                textSizeMultiplyer = (float)text.cachedTextGenerator.fontSizeUsedForBestFit / (text.resizeTextMaxSize-1);
                
             var distanceX =  effectDistance.x * textSizeMultiplyer;
             var distanceY = effectDistance.y * textSizeMultiplyer;
