@@ -121,9 +121,9 @@ public class EquipSystem : MonoBehaviour
 	{
 		Transform equipSlot = (item.hand == EquipHand.Left) ? leftHand : rightHand;
 
-        // Equipping item 28 makes the GameWater item pickable; both unequip paths turn this off
+        // Equipping the bucket makes the GameWater item pickable; both unequip paths turn this off
         // again.
-        if (id == 28)
+        if (id == (int)AllItems.Bucket)
         {
             GameWater.instance.GetComponent<DB_Item>().isPickupAble = true;
         }

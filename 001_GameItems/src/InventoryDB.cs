@@ -211,9 +211,9 @@ public class InventoryDB : MonoBehaviour
 		{
 			foreach ( var item in cookDB.GetTableData((AllItems)cookResultID))
 			{
-				// Entry id -3 is charged against the pot's temperature instead of the inventory,
+				// The Fire entry is charged against the pot's temperature instead of the inventory,
 				// so nearestPot must be set.
-				if(item.id==-3)
+				if(item.id==(int)AllItems.Fire)
 					nearestPot.temperature -= item.count ;
 				else
 					inventoryDB.RemoveItem(DB_Core.NameToId(item.GetName()), item.count);

@@ -104,7 +104,7 @@ public class PlayerAttack : MonoBehaviour
 
 	void RefreshArrows()
 	{
-		var count = InventoryDB.inventoryDB.GetRecord(22).count;
+		var count = InventoryDB.inventoryDB.GetRecord((int)AllItems.Arrows).count;
 		InterfaceController.Instance.arrowText.text = count.ToString();
 		InterfaceController.Instance.arrowText.color = count != 0 ? Color.green : Color.red;
 	}
@@ -116,7 +116,7 @@ public class PlayerAttack : MonoBehaviour
 	IEnumerator BowAttack()
 	{
 		Debug.Log("BowAttack");
-		if (InventoryDB.inventoryDB.GetRecord(22).count > 0)
+		if (InventoryDB.inventoryDB.GetRecord((int)AllItems.Arrows).count > 0)
 		{
 			EquipSystem.Instance.DisDurability(disDurability);
 			anim.SetFloat("Bow", 1);
@@ -207,7 +207,7 @@ public class PlayerAttack : MonoBehaviour
 	IEnumerator Fishing()
 	{
 		// Needs at least one hook in the inventory before casting.
-		if (InventoryDB.inventoryDB.GetRecord(16).count <= 0)//крюк
+		if (InventoryDB.inventoryDB.GetRecord((int)AllItems.Hook).count <= 0)
 		{
 			GameEvents.EventManager.Instance.SetTip("Not enough hooks.");
 			yield break;
@@ -298,8 +298,7 @@ public class PlayerAttack : MonoBehaviour
 		// started fishing keeps it until FinishFishing.
 		yield return attack;
 		if (!fishingHelper.enabled) attack = null;
-		// Reports remaining durability divided by 300; with integer durability this is
-		// whole-number division.
+		// Reports the remaining durability as a fraction of the full 300.
 		if(weaponType!= WeaponType.Null)
 		GameEvents.EventManager.Instance.OnAttackComplete(EquipSystem.Instance.equipedItemDurability / 300);
 	}

@@ -9,7 +9,7 @@ public class TriggerScript : MonoBehaviour
     {
         // Creep controller may be on the collider or a parent; enter checks the collider first,
         // exit the parent first.
-        if (_collider.CompareTag("Creeps")) 
+        if (_collider.CompareTag(creepsTag)) 
         {
             CreepController cr;
             if ((cr = _collider.GetComponent<CreepController>()) == null)
@@ -26,7 +26,7 @@ public class TriggerScript : MonoBehaviour
 
     void OnTriggerExit(Collider _collider)
     {
-        if (_collider.CompareTag("Creeps"))
+        if (_collider.CompareTag(creepsTag))
         {
             CreepController cr;
             if ((cr = _collider.GetComponentInParent<CreepController>()) == null)

@@ -105,7 +105,7 @@ namespace GameItems
 		public static int NameToId (string name) {
 			// Only ids from -10 to 67 are searched. A name outside that range logs an error and
 			// falls back to 0.
-			for (int i = -10; i < 68; i++) {
+			for (int i = -10; i < (int)AllItems.Last; i++) {
 				if (name == ((AllItems)i).ToString ()) {
 					return i;
 				}
@@ -126,7 +126,7 @@ namespace GameItems
 		public static int ItemToId (AllItems item) {
 			// This scans from -3 to 67, so an item whose value lies outside that range gives 0 and
 			// not its own value.
-			for (int i = -3; i < 68; i++) {
+			for (int i = -3; i < (int)AllItems.Last; i++) {
 				if ((int)item == i) {
 					return i;
 				}
