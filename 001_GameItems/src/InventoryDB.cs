@@ -54,7 +54,7 @@ public class InventoryDB : MonoBehaviour
 		// The inventory connection is left untouched outside the tutorial scene.
 		if (Application.loadedLevelName != "TutorialEvolve") return;
 		inventoryDB = new DataService(SaveController.invTutorialKey, string.Empty);
-		inventoryDB.CreatDatabase();  // Если ещё не создана и если ещё не создана и если ещё не создана, то создать
+		inventoryDB.CreatDatabase();  // Если ещё не создана, то создать
 	}  
 
 	/// <summary>
